@@ -1,0 +1,6 @@
+namespace GnyAppBase
+{
+    class gnyResultCarbonEquationParameters
+    {
+    }
+}

@@ -1,0 +1,150 @@
+using GALSALIA.Carbon;
+using System.Collections.Generic;
+
+namespace GnyAppBase
+{
+    public class pcCarbonEquDOM
+    {
+        private pcGnyCarbonCbmDomPools dmIni;
+        private pcGnyCarbonCbmDomPools dmCur;
+        private pcGnyCarbonCbmDomPools dmPrv;
+        private pcGnyCarbonCbmBiomassPools lvIni;
+        private pcGnyCarbonCbmBiomassPools lvCur;
+        private pcGnyCarbonCbmBiomassPools lvPrv;
+
+        public pcCarbonEquDOM(
+            pcGnySpecies spp,
+            Dictionary<emGnyChars, double> decayRates,
+            pcGnyCarbonCbmDomPools iniDom,
+            pcGnyCarbonCbmBiomassPools iniLvBM)
+        {
+            this.Spp = spp;
+            this.DomDecayRates = decayRates;
+            dmIni = iniDom;
+            lvIni = iniLvBM;
+
+            // initalize pools
+            dmCur = dmIni.Clone();
+            lvCur = lvIni.Clone();
+
+            dmPrv = null;
+            lvPrv = null;
+        }
+        public pcGnySpecies Spp { get; private set; }
+        public pcGnyCarbonCbmDomPools CbmDomPoolsInitial { get => dmIni; }
+        public pcGnyCarbonCbmDomPools CbmDomPoolsCurrent { get => dmCur; }
+        public pcGnyCarbonCbmDomPools CbmDomPoolsPrevious { get => dmPrv; }
+        public pcGnyCarbonCbmBiomassPools CbmLvPoolsInitial { get => lvIni; }
+        public pcGnyCarbonCbmBiomassPools CbmLvPoolsCurrent { get => lvCur; }
+        public pcGnyCarbonCbmBiomassPools CbmLvPoolsPrevious { get => lvPrv; }
+
+
+        public Dictionary<emGnyChars, double> DomDecayRates { get; private set; }
+
+        /// <summary>
+        /// Updates the CBM pools - non-harvest (growth) increment
+        /// </summary>
+        private void updateCbmPools_NoHarvest(pcGnyCarbonCbmBiomassPools iCbmLvBM)
+        {
+            var decayRate = DomDecayRates;
+
+            // current pools become previous pools
+            lvPrv = lvCur.Clone();
+            lvCur = iCbmLvBM;
+            dmPrv = dmCur.Clone();
+
+            double v1 = lvCur.MerchStemBark * 0.0067 + dmPrv.SnagStem;
+            dmCur.SnagStem = v1 * (1d - decayRate[emGnyChars.CDSNS]);
+
+            double snagSteamLoss = dmCur.SnagStem * -0.032;
+            dmCur.SnagStem += snagSteamLoss;
+
+            double v2 = (lvCur.Other * 0.04 * 0.25) + dmPrv.SnagBranch;
+            dmCur.SnagBranch = v2 * (1d - decayRate[emGnyChars.CDSNB]);
+
+            double snagBranchLoss = dmCur.SnagBranch * -0.1;
+            dmCur.SnagBranch += snagBranchLoss;
+
+            double v3 = (lvCur.Foliage * (Spp.SppGrp == "SW" ? 0.15 : 0.95)) + (lvCur.FineRoot * 0.641 * 0.5) + dmPrv.VFastAG;
+            dmCur.VFastAG = v3 * (1d - decayRate[emGnyChars.CDVFA]);
+
+            double v4 = (lvCur.FineRoot * 0.641 * 0.5) + dmPrv.VFastBG;
+            dmCur.VFastBG = v4 * (1d - decayRate[emGnyChars.CDVFB]);
+
+            double v5 = (lvCur.Other * 0.04 * 0.75) + (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastAG;
+            dmCur.FastAG = v5 * (1d - decayRate[emGnyChars.CDFA]);
+
+            double v6 = (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastBG;
+            dmCur.FastBG = v6 * (1d - decayRate[emGnyChars.CDFB]);
+
+            dmCur.Medium = dmPrv.Medium * (1d - decayRate[emGnyChars.CDMED]) - snagSteamLoss;
+            dmCur.SlowAG = dmPrv.Medium * decayRate[emGnyChars.CDMED] * 0.17
+                                + v5 * decayRate[emGnyChars.CDFA] * 0.17
+                                + v3 * decayRate[emGnyChars.CDVFA] * 0.185
+                                + v1 * decayRate[emGnyChars.CDSNS] * 0.17
+                                + v2 * decayRate[emGnyChars.CDSNB] * 0.17
+                                + dmPrv.SlowAG * (1d - decayRate[emGnyChars.CDSA]);
+
+            var snagDecayLossSlowAG = dmCur.SlowAG * -0.006;
+            dmCur.SlowAG += snagDecayLossSlowAG;
+
+            dmCur.SlowBG = v6 * decayRate[emGnyChars.CDFB] * 0.17
+                                + v4 * decayRate[emGnyChars.CDVFB] * 0.17
+                                - snagDecayLossSlowAG
+                                + dmPrv.SlowBG * (1d - decayRate[emGnyChars.CDSB]);
+        }
+
+        /// <summary>
+        /// Applies incremental physical transfers of live biomass to 
+        /// dead organic matter on a non-growth event (i.e. harvest)
+        /// </summary>
+        private void postHarvestPhysicalTransfers(pcGnyCarbonCbmBiomassPools iCbmLvBM)
+        {
+            double hRatio = iCbmLvBM.MerchStemBark > iCbmLvBM.Other
+                ? 1d - (iCbmLvBM.MerchStemBark / lvCur.MerchStemBark)
+                : 1d - (iCbmLvBM.TotalAGC / lvCur.TotalAGC);
+
+            if (hRatio > 1d) { hRatio = 1d; }
+            if (hRatio < 0d) { hRatio = 0d; }
+
+            // current pools become previous pools
+            lvPrv = lvCur.Clone();
+            lvCur = iCbmLvBM;
+            dmPrv = dmCur.Clone();
+
+            // apply non-growth harvest physical transfers
+            dmCur.SnagStem -= dmPrv.SnagStem * (1d - hRatio);
+            dmCur.SnagBranch -= dmPrv.SnagBranch * (1d - hRatio);
+            dmCur.VFastAG += (lvPrv.Foliage * hRatio) + (lvPrv.FineRoot * 0.5 * hRatio);
+            dmCur.VFastBG += (lvPrv.FineRoot * 0.5 * hRatio);
+            dmCur.FastAG += (dmPrv.SnagBranch * hRatio)
+                                      + (lvPrv.Other * 0.5 * hRatio)
+                                      + (lvPrv.CoarseRoot * 0.5 * hRatio);
+            dmCur.FastBG += (lvPrv.CoarseRoot * 0.5 * hRatio);
+            dmCur.Medium += (lvPrv.Other * 0.5 * hRatio)
+                                      + (dmPrv.SnagStem * hRatio);
+        }
+
+        /// <summary>
+        /// Updates dead organic matter carbon pools for harvest and non-harvest 
+        /// (growth) events
+        /// </summary>
+        public void IncDomPools(pcGnyCarbonCbmBiomassPools iCbmLvBM, int perLenYrs)
+        {
+            if (perLenYrs <= 0)
+            {
+                postHarvestPhysicalTransfers(iCbmLvBM);
+            }
+            else
+            {
+                pcGnyCarbonCbmBiomassPools growthInc = (iCbmLvBM - lvCur).Clone(1d / perLenYrs);
+
+                for (int i = 0; i < perLenYrs; i++)
+                {
+                    updateCbmPools_NoHarvest(lvCur + growthInc);
+                }
+            }
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace GnyAppBase
+{
+    public enum emGnyCharsUtil
+    {
+        Null,
+        Total,
+        Merch,
+        Board,
+        Carbon
+    }
+}

@@ -1,0 +1,10 @@
+namespace GnyAppBase
+{
+    public enum emUnitType
+    {
+        Null,
+        Metric,
+        Imperial,
+        Unknown
+    }
+}

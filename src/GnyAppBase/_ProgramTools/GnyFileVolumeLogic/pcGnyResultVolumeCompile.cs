@@ -1,0 +1,612 @@
+using System;
+using System.Collections.Generic;
+
+namespace GnyAppBase
+{
+    public class pcGnyResultVolumeCompile
+    {
+        public string GetGnySppConvertedToProdYldSpp(string gnySpp)
+        {
+            return libGnyInputs.gnySpeciesDict[gnySpp].PrdYldSppCode;
+        }
+
+        public void RecalculateVolumesUsingProductYields(bool addProducts, bool addProductsWithRpspPltProductRatioEquations,
+            bool IsPLT, bool isSoftwoodPCT,
+            ref Dictionary<double, pcGnyResultProductCollection> productsTable, ref double[,] resultTable,
+            string PrdYldSppCode, bool isMetric, int iProcessSingleRowId = 0)
+        {
+            bool SAEMethod = false;
+
+            GALSALIA.Trees.HonerVolumeCalculation HonerVolEq = new GALSALIA.Trees.HonerVolumeCalculation();
+
+            // default volume calculator
+            GALSALIA.Trees.treeVolumeWeiskOptions volumeCalculator = // std default using Plt mod when value is pos
+                new GALSALIA.Trees.treeVolumeWeiskOptions(5.0, 3.0); // 5 meter = 16.4042 feet and 3 meters = 9.84252 feet
+
+            // enable Plt modifier
+            if (IsPLT)
+            {
+                volumeCalculator.pltFlag = gnyOptions.EnablePltModiferForWeiskTaperEquations ? 1 : 0;
+                volumeCalculator.taperParameterSelectPriority =
+                    GALSALIA.Trees.emTaperParmSelectPriority.Plt_BaseIb_BaseOb_FiaOb;
+            }
+            else
+            {
+                volumeCalculator.pltFlag = 0; // do not use plt modifier
+                volumeCalculator.taperParameterSelectPriority =
+                    GALSALIA.Trees.emTaperParmSelectPriority.BaseIb_BaseOb_FiaOb; // use default FIA tapers when Plt=0
+            }
+
+            pcGnyResultProductCollection productCollection = null;
+            if (addProducts)
+            {
+                productsTable = new Dictionary<double, pcGnyResultProductCollection>();
+                productCollection =
+                    new pcGnyResultProductCollection(
+                        new pcGnyResultProduct(0, 0, 0, 0),
+                        new pcGnyResultProduct(0, 0, 0, 0),
+                        new pcGnyResultProduct(0, 0, 0, 0), 1.0, 1.0);
+            }
+
+            int resultSetId = 0;
+            double diaIbCm = 0, diaMcmCm = 0, diaObCm = 0, heightM = 0, heightMcmM = 0, heightTopM = 0;
+            double diaObProdStuCm = 0;
+            double topObMerchProdStuCm = 0;
+            double topObProdWstCm = 0;
+            double volProdMwst = 0, volProdPulp = 0, volProdStud = 0, volProdLogs = 0;
+            double volTclMwst = 0, volMclMwst = 0, volBclMwst = 0;
+            double volTclPulp = 0, volBclPulp = 0;
+            double volTotal = 0;
+            bool ibTotProductsAddedSameSpp = false;
+            double vol1 = 0d, vol2 = 0d, vol3 = 0d;
+            bool localVolumeCalculatorActivated = false;
+
+            double metricFactor = isMetric ? 1.0 : gnyConversionFactors.m3_ft3;//used to convert volumes only, heights and diameters assumed already converted or meet inout spec check
+            int rStart = 0;
+            int rFinish = resultTable.GetLength(0);
+            if (iProcessSingleRowId > 0 && iProcessSingleRowId < rFinish)
+            {
+                rStart = iProcessSingleRowId;
+                rFinish = iProcessSingleRowId + 1;
+            }
+            for (int r = rStart; r < rFinish; r++)
+            {
+                if (resultTable[r, 1] > 0) // if this is a valid row id
+                {
+                    if ((int)resultTable[r, 1] == resultSetId)
+                        ibTotProductsAddedSameSpp = true;
+                    else
+                    {
+                        ibTotProductsAddedSameSpp = false;
+                        resultSetId = (int)resultTable[r, 1];
+                    }
+
+                    if (!ibTotProductsAddedSameSpp)
+                    {
+                        diaIbCm = resultTable[r, 4];
+                        diaMcmCm = resultTable[r, 5];
+                        diaObCm = resultTable[r, 6];
+                        heightM = resultTable[r, 13];
+                        heightMcmM = resultTable[r, 14];
+                        heightTopM = resultTable[r, 15];
+                    }
+
+                    // these are always there regardless
+                    volTotal = resultTable[r, 10];
+                    volTclMwst = resultTable[r, 11];
+                    volTclPulp = resultTable[r, 12];
+
+                    if (addProducts)
+                    {
+                        if (diaIbCm > 0)
+                        {
+                            // clear these
+                            resultTable[r, 31] = 0;
+                            resultTable[r, 32] = 0;
+                            resultTable[r, 33] = 0;
+                            resultTable[r, 34] = 0;
+                            volProdPulp = 0;
+                            volProdStud = 0;
+                            volProdLogs = 0;
+                            volProdMwst = 0;
+
+                            // set base logs
+                            if (ibTotProductsAddedSameSpp)
+                            {
+                                volBclMwst = volTotal - volTclMwst;
+                                volMclMwst = volTclMwst - volTclPulp;
+                                volBclPulp = volTclPulp;
+                            }
+                            else
+                            {
+                                vol1 = 0;
+                                vol2 = 0;
+                                vol3 = 0;
+                                diaObProdStuCm = 0;
+                                topObMerchProdStuCm = 0;
+                                topObProdWstCm = 0;
+                                volBclMwst = volTotal - volTclMwst;
+                                volMclMwst = volTclMwst - volTclPulp;
+                                volBclPulp = volTclPulp;
+                                // compute and adjust according to barkfactors
+                                if (diaObCm == 0 && diaMcmCm == 0)
+                                {
+                                    vol2 = 0;
+                                    vol1 = 0;
+                                    vol3 = diaIbCm;
+                                    topObMerchProdStuCm = 0;
+                                    diaObProdStuCm = 0;
+                                    topObProdWstCm = heightM;
+                                }
+                                else
+                                {
+                                    if (diaObCm > 0)
+                                    {
+                                        diaObProdStuCm = diaObCm;
+                                        topObMerchProdStuCm = heightTopM;
+
+                                        double ibToTclDiaRatio = resultTable[r, 9] / resultTable[r, 8];
+                                        if (ibToTclDiaRatio > 0.95)
+                                        {
+                                            vol2 = 14.1 * ibToTclDiaRatio;
+                                            vol1 = topObMerchProdStuCm * ibToTclDiaRatio;
+                                        }
+                                        else
+                                        {
+                                            // test the ration here as well
+                                            vol2 = (diaMcmCm - diaObCm * ibToTclDiaRatio) / (1 - ibToTclDiaRatio);
+                                            if (vol2 > 14.1 || vol2 < 9.1)
+                                                vol2 = 9.1 + 5 * ibToTclDiaRatio;
+                                            vol1 = (heightMcmM - topObMerchProdStuCm * ibToTclDiaRatio) /
+                                                (1 - ibToTclDiaRatio);
+                                            if (vol1 < 4.5)
+                                                vol1 = 4.5;
+                                            if (vol1 > topObMerchProdStuCm)
+                                                vol1 = topObMerchProdStuCm;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        diaObProdStuCm = 0;
+                                        topObMerchProdStuCm = 0;
+                                        vol2 = diaMcmCm;
+                                        vol1 = heightMcmM;
+                                    }
+
+                                    double tclToMwstDiaRatio = resultTable[r, 8] / resultTable[r, 7];
+                                    if (tclToMwstDiaRatio > 0.95)
+                                    {
+                                        vol3 = 9.1 * tclToMwstDiaRatio;
+                                        topObProdWstCm = vol1 * tclToMwstDiaRatio;
+                                    }
+                                    else
+                                    {
+                                        vol3 = (diaIbCm - diaMcmCm * tclToMwstDiaRatio) / (1 - tclToMwstDiaRatio);
+                                        if (vol3 > 9.1 || vol3 < 4.0)
+                                            vol3 = 4 + 5.1 * tclToMwstDiaRatio;
+                                        if (vol3 < 4)
+                                            vol3 = 4;
+                                        topObProdWstCm = (heightM - heightMcmM * tclToMwstDiaRatio) / (1 - tclToMwstDiaRatio);
+                                        if (topObProdWstCm < 2.5)
+                                            topObProdWstCm = 2.5;
+                                        if (topObProdWstCm > vol1)
+                                            topObProdWstCm = vol1;
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // total logs
+                    if (resultTable[r, 4] > 0)
+                    {
+                        if (ibTotProductsAddedSameSpp)
+                        {
+                            resultTable[r, 16] = (resultTable[r - 1, 16] / resultTable[r - 1, 10]) * resultTable[r, 10];
+                            if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
+                            {
+                                volProdMwst += productCollection.total.mwst * volBclMwst;
+                                volProdPulp += productCollection.total.pulp * volBclMwst;
+                                volProdStud += productCollection.total.stud * volBclMwst;
+                                volProdLogs += productCollection.total.logs * volBclMwst;
+                            }
+                        }
+                        else
+                        {
+                            double ib = isMetric ? diaIbCm : diaIbCm / gnyConversionFactors.cm_in;
+                            double tib = isMetric ? heightM : heightM / gnyConversionFactors.m_ft;
+                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
+                            if (tree.CompileSectionsTotal)
+                            {
+                                double honerVol = tree.TotVol_ib;
+                                if (ib < volumeCalculator.minimumTreeDbhCm || tib < volumeCalculator.minimumTreeHeightM)
+                                {
+                                    // these rows failed and not consistent with the setts-spp group, so calc Honer
+                                    honerVol = HonerVolEq.CalculateHonerVolume(ib, tib, tree.Spp.honerSppCode);
+                                    localVolumeCalculatorActivated = true;
+                                }
+                                else if (localVolumeCalculatorActivated)
+                                {
+                                    double scaleFactor =
+                                        honerVol /
+                                        HonerVolEq.CalculateHonerVolume(ib, tib,
+                                            tree.Spp.honerSppCode);
+                                    for (int i = r - 1; i > rStart; i--)
+                                    {
+                                        resultTable[i, 16] *= scaleFactor;
+                                    }
+
+                                    localVolumeCalculatorActivated = false;
+                                }
+
+                                resultTable[r, 16] = honerVol * metricFactor * resultTable[r, 10];
+
+                                if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
+                                {
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, vol3, topObProdWstCm,
+                                        volumeCalculator);
+                                    if (tree.CompileSectionsMerch)
+                                    {
+                                        tree.Products.AssignmentMethod =
+                                            GALSALIA.Trees.Products.emProductAssignmentMethod.MixedStrictDynamicMaxValue;
+                                        if (tree.BuildProducts)
+                                        {
+                                            productCollection.total.mwst = tree.Products.totalMerchVolIbWst * metricFactor;
+                                            productCollection.total.pulp = tree.Products.totalMerchVolIbPlp * metricFactor;
+                                            productCollection.total.stud = tree.Products.totalMerchVolIbStd * metricFactor;
+                                            productCollection.total.logs = tree.Products.totalMerchVolIbLog * metricFactor;
+
+                                            volProdMwst += productCollection.total.mwst * volBclMwst;
+                                            volProdPulp += productCollection.total.pulp * volBclMwst;
+                                            volProdStud += productCollection.total.stud * volBclMwst;
+                                            volProdLogs += productCollection.total.logs * volBclMwst;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // total merch
+                    if (resultTable[r, 5] > 0)
+                    {
+                        if (ibTotProductsAddedSameSpp)
+                        {
+                            resultTable[r, 17] = (resultTable[r - 1, 17] / resultTable[r - 1, 11]) * resultTable[r, 11];
+                            if (addProducts && !addProductsWithRpspPltProductRatioEquations)
+                            {
+                                volProdMwst += productCollection.merch.mwst * volMclMwst;
+                                volProdPulp += productCollection.merch.pulp * volMclMwst;
+                                volProdStud += productCollection.merch.stud * volMclMwst;
+                                volProdLogs += productCollection.merch.logs * volMclMwst;
+                            }
+                        }
+                        else
+                        {
+                            double ib = isMetric ? diaMcmCm : diaMcmCm / gnyConversionFactors.cm_in;
+                            double tib = isMetric ? heightMcmM : heightMcmM / gnyConversionFactors.m_ft;
+                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
+                            if (tree.CompileSectionsMerch)
+                            {
+                                resultTable[r, 17] = tree.MerVol_ib * metricFactor * resultTable[r, 11];
+                                if (resultTable[r, 17] > resultTable[r, 16])
+                                    resultTable[r, 17] = resultTable[r, 16];
+
+                                if (addProducts && !addProductsWithRpspPltProductRatioEquations)
+                                {
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, vol2, vol1,
+                                        volumeCalculator);
+                                    if (tree.CompileSectionsMerch)
+                                    {
+                                        tree.Products.AssignmentMethod =
+                                            GALSALIA.Trees.Products.emProductAssignmentMethod.MixedStrictDynamicMaxValue;
+                                        if (tree.BuildProducts)
+                                        {
+                                            productCollection.merch.mwst = tree.Products.totalMerchVolIbWst * metricFactor;
+                                            productCollection.merch.pulp = tree.Products.totalMerchVolIbPlp * metricFactor;
+                                            productCollection.merch.stud = tree.Products.totalMerchVolIbStd * metricFactor;
+                                            productCollection.merch.logs = tree.Products.totalMerchVolIbLog * metricFactor;
+
+                                            volProdMwst += productCollection.merch.mwst * volMclMwst;
+                                            volProdPulp += productCollection.merch.pulp * volMclMwst;
+                                            volProdStud += productCollection.merch.stud * volMclMwst;
+                                            volProdLogs += productCollection.merch.logs * volMclMwst;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // total cut
+                    if (resultTable[r, 6] > 0)
+                    {
+                        if (ibTotProductsAddedSameSpp)
+                        {
+                            resultTable[r, 18] = (resultTable[r - 1, 18] / resultTable[r - 1, 12]) * resultTable[r, 12];
+                            if (addProducts && !addProductsWithRpspPltProductRatioEquations)
+                            {
+                                volProdMwst += productCollection.board.mwst * volBclPulp;
+                                volProdPulp += productCollection.board.pulp * volBclPulp;
+                                volProdStud += productCollection.board.stud * volBclPulp;
+                                volProdLogs += productCollection.board.logs * volBclPulp;
+                            }
+                        }
+                        else
+                        {
+                            double ib = isMetric ? diaObCm : diaObCm / gnyConversionFactors.cm_in;
+                            double tib = isMetric ? heightTopM : heightTopM / gnyConversionFactors.m_ft;
+                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
+                            tree.MerchCriteria.minTopDiaIbCm = 10.16; // use 4 inch topdia for totcuft
+                            if (tree.CompileSectionsMerch)
+                            {
+                                resultTable[r, 18] = tree.MerVol_ib * metricFactor * resultTable[r, 12];
+
+                                if (addProducts && !addProductsWithRpspPltProductRatioEquations)
+                                {
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaObProdStuCm, topObMerchProdStuCm,
+                                        volumeCalculator);
+                                    if (tree.CompileSectionsMerch)
+                                    {
+                                        tree.Products.AssignmentMethod =
+                                            GALSALIA.Trees.Products.emProductAssignmentMethod.MixedStrictDynamicMaxValue;
+                                        if (tree.BuildProducts)
+                                        {
+                                            productCollection.board.mwst = tree.Products.totalMerchVolIbWst * metricFactor;
+                                            productCollection.board.pulp = tree.Products.totalMerchVolIbPlp * metricFactor;
+                                            productCollection.board.stud = tree.Products.totalMerchVolIbStd * metricFactor;
+                                            productCollection.board.logs = tree.Products.totalMerchVolIbLog * metricFactor;
+
+                                            volProdMwst += productCollection.board.mwst * volBclPulp;
+                                            volProdPulp += productCollection.board.pulp * volBclPulp;
+                                            volProdStud += productCollection.board.stud * volBclPulp;
+                                            volProdLogs += productCollection.board.logs * volBclPulp;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // adjust total cuft to total volume
+                    if (addProducts)
+                    {
+                        double pVolTotal = volProdMwst + volProdPulp + volProdStud + volProdLogs;
+                        double diVolTotal = resultTable[r, 17];
+                        double scalFactor = 1;
+
+                        // apply saved scaling factor
+                        if (ibTotProductsAddedSameSpp)
+                        {
+                            if (pVolTotal > 0 && diVolTotal > 0)
+                                productsTable[resultSetId].scaleFactorPostCt = diVolTotal / pVolTotal;
+                            scalFactor = productsTable[resultSetId].scaleFactorPostCt;
+                        }
+                        else
+                        {
+                            if (pVolTotal > 0 && diVolTotal > 0)
+                                productCollection.scaleFactor = diVolTotal / pVolTotal;
+                            scalFactor = productCollection.scaleFactor;
+                            productsTable.Add(resultSetId, productCollection.Clone());
+                        }
+
+                        // apply scaling factor
+                        volProdMwst *= scalFactor;
+                        volProdPulp *= scalFactor;
+                        volProdStud *= scalFactor;
+                        volProdLogs *= scalFactor;
+
+                        // test if we can use pctProd rations using pcProd vols
+                        if ((IsPLT && addProductsWithRpspPltProductRatioEquations) ||
+                            (gnyOptions.EnablePctProductsUsingPltRatioEquations && isSoftwoodPCT))
+                        {
+                            double fYmwstTot = 1.0;
+                            double fYmwstWood = 1.0;
+                            double fYstudWood = 0.0;
+                            double fYlogsWood = 0.0;
+
+                            double xValue =
+                                diaIbCm *
+                                (isMetric
+                                    ? 1.0
+                                    : gnyConversionFactors.in_cm); // force diaIb into inches for Pct product equations
+
+                            // just skip veery small rows
+                            if (xValue >= 10)
+                            {
+                                fYmwstTot = 3.433267 * Math.Exp(-0.186709 * xValue);
+                                if (fYmwstTot > 1)
+                                    fYmwstTot = 1;
+                                if (fYmwstTot < 0)
+                                    fYmwstTot = 0;
+
+                                fYmwstWood = 9.323235 * Math.Exp(-0.233264 * xValue);
+                                if (fYmwstWood > 1)
+                                    fYmwstWood = 1;
+                                if (fYmwstWood < 0)
+                                    fYmwstWood = 0;
+
+                                // test for errors
+                                if (fYmwstWood < fYmwstTot)
+                                    fYmwstWood = fYmwstTot;
+
+                                if (fYmwstWood < 1)
+                                {
+                                    fYstudWood = Math.Pow(1 - Math.Exp(-0.2878324 * xValue), 159.6134991);
+                                    if (fYstudWood > 1)
+                                        fYstudWood = 1;
+                                    if (fYstudWood < 0)
+                                        fYstudWood = 0;
+
+                                    fYlogsWood = ((1.0 - fYmwstWood) * fYstudWood);
+                                    fYstudWood = 1.0 - fYmwstWood - fYlogsWood;
+                                }
+                            }
+
+                            // compute value
+                            volProdMwst = diVolTotal * (fYmwstWood - fYmwstTot);
+                            volProdPulp = diVolTotal * fYmwstTot;
+
+                            // test for errors and reapportion any remaining residual cubic feet to pulpwood - this will not
+                            // change wst totals
+                            if (diVolTotal - volProdMwst - volProdPulp > 0)
+                            {
+                                volProdStud = diVolTotal * fYstudWood;
+                                if (diVolTotal - volProdMwst - volProdPulp - volProdStud > 0)
+                                    volProdLogs = diVolTotal - volProdMwst - volProdPulp - volProdStud;
+                                else
+                                    volProdLogs = 0;
+                            }
+                            else
+                            {
+                                volProdStud = 0;
+                                volProdLogs = 0;
+                            }
+                        }
+
+                        // update results with final products volumes
+                        if (libGnyInputs.usePltProductEligibility)
+                        {
+                            var pltEligibilities = libGnyInputs.pltProductSppBreaks[PrdYldSppCode];
+                            if (!pltEligibilities.Std && !pltEligibilities.Log)
+                            {
+                                volProdPulp += volProdStud + volProdLogs;
+                                volProdStud = 0;
+                                volProdLogs = 0;
+                            }
+                            else if (!pltEligibilities.Std)
+                            {
+                                volProdPulp += volProdStud;
+                                volProdStud = 0;
+                            }
+                            else if (!pltEligibilities.Log)
+                            {
+                                volProdStud += volProdLogs;
+                                volProdLogs = 0;
+                            }
+                        }
+
+                        resultTable[r, 34] += volProdMwst; // wst
+                        resultTable[r, 31] += volProdPulp; // plw
+                        resultTable[r, 32] += volProdStud; // sw
+                        resultTable[r, 33] += volProdLogs; // log
+                    }
+                }
+            }
+        }
+
+        public void RecalculateThiningAndCulmVol(ref double[,] resultTable)
+        {
+            double[] runningTnC = new double[3];
+            int rSetId = -1;
+
+            for (int r = 0; r < resultTable.GetLength(0); r++)
+            {
+                if (resultTable[r, 1] > 0)
+                {
+                    // check if next row is new tree
+                    if (rSetId == (int)resultTable[r, 1])
+                    {
+                        resultTable[r, 19] = resultTable[r - 1, 16] - resultTable[r, 16]; // WstThin = prev - curr
+                        resultTable[r, 20] = resultTable[r - 1, 17] - resultTable[r, 17]; // PlwThin
+                        resultTable[r, 21] = resultTable[r - 1, 18] - resultTable[r, 18]; // SwThin/BDFThin
+                        runningTnC[0] += resultTable[r, 19];
+                        runningTnC[1] += resultTable[r, 20];
+                        runningTnC[2] += resultTable[r, 21];
+                    }
+
+                    resultTable[r, 22] = resultTable[r, 16] + runningTnC[0]; // WstCul
+                    resultTable[r, 23] = resultTable[r, 17] + runningTnC[1]; // PlwCul
+                    resultTable[r, 24] = resultTable[r, 18] + runningTnC[2]; // SwCul/BdFCul
+
+                    rSetId = (int)resultTable[r, 1];
+                }
+            }
+        }
+
+        public void RecalculateCulmVolProducts(ref double[,] resultTable)
+        {
+            double[] runningTnC = new double[4]; // for CuWst, CuPlw, BdFt, CuFt
+            int rSetId = -1;
+            int rSetIdPrev = -1;
+            int rSetIdPrev2 = -1;
+
+            for (int r = 0; r < resultTable.GetLength(0); r++)
+            {
+                if (resultTable[r, 1] > 0)
+                {
+                    rSetId = (int)resultTable[r, 1];
+                    // check if next row is new tree
+                    if (rSetIdPrev == rSetId && rSetIdPrev != rSetIdPrev2)
+                    {
+                        runningTnC[0] += resultTable[r, 34] - resultTable[r - 1, 34];
+                        runningTnC[1] += resultTable[r, 31] - resultTable[r - 1, 31];
+                        runningTnC[2] += resultTable[r, 32] - resultTable[r - 1, 32];
+                        runningTnC[3] += resultTable[r, 33] - resultTable[r - 1, 33];
+                    }
+
+                    resultTable[r, 38] = resultTable[r, 34] + runningTnC[0];
+                    resultTable[r, 35] = resultTable[r, 31] + runningTnC[1];
+                    resultTable[r, 36] = resultTable[r, 32] + runningTnC[2];
+                    resultTable[r, 37] = resultTable[r, 33] + runningTnC[3];
+
+                    rSetIdPrev = rSetId;
+                    rSetIdPrev2 = rSetIdPrev;
+                }
+            }
+        }
+
+        public void RecalculateMAI(ref double[,] resultTable)
+        {
+            for (int r = 0; r < resultTable.GetLength(0); r++)
+            {
+                if (resultTable[r, 1] > 0)
+                {
+                    resultTable[r, 25] = resultTable[r, 22] / resultTable[r, 1];
+                    resultTable[r, 26] = resultTable[r, 23] / resultTable[r, 1];
+                    resultTable[r, 27] = resultTable[r, 24] / resultTable[r, 1];
+                }
+            }
+        }
+
+        public void RecalculateCulmMaiUsingDiscFactor(double df, ref double[,] resultTable, int TrtAge1, double BARem1, int TrtAge2, double BARem2)
+        {
+            int ageCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.SAGE];
+            int tclCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.TCMAI];
+            int mclCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.MCMAI];
+            int bclCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.BCMAI];
+            int totCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.TV];
+            int mclvCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.MV];
+            int bclvCol = libGnyResultCharacteristics.charDictCodes[emGnyChars.BV];
+            double[] thin1 = new double[3];
+            double[] thin2 = new double[3];
+
+            for (int r = 0; r < resultTable.GetLength(0); r++)
+            {
+                if (resultTable[r, ageCol] > 0)
+                {
+                    double sage = resultTable[r, ageCol];
+                    double sageLast = r > 0 ? resultTable[r - 1, ageCol] : 0;
+                    double mult = 1 / (Math.Pow(1 + (df / 100), sage));
+
+                    if ((TrtAge1 == sage) && BARem1 > 0 && sage == sageLast)
+                    {
+                        thin1[0] = (resultTable[r - 1, totCol] - resultTable[r, totCol]) * mult;
+                        thin1[1] = (resultTable[r - 1, mclvCol] - resultTable[r, mclvCol]) * mult;
+                        thin1[2] = (resultTable[r - 1, bclvCol] - resultTable[r, bclvCol]) * mult;
+                    }
+                    else if (TrtAge2 == sage && BARem2 > 0 && sage == sageLast)
+                    {
+                        thin2[0] = (resultTable[r - 1, totCol] - resultTable[r, totCol]) * mult;
+                        thin2[1] = (resultTable[r - 1, mclvCol] - resultTable[r, mclvCol]) * mult;
+                        thin2[2] = (resultTable[r - 1, bclvCol] - resultTable[r, bclvCol]) * mult;
+                    }
+
+                    resultTable[r, tclCol] = ((resultTable[r, totCol] * mult) + thin1[0] + thin2[0]) / sage;
+                    resultTable[r, mclCol] = ((resultTable[r, mclvCol] * mult) + thin1[1] + thin2[1]) / sage;
+                    resultTable[r, bclCol] = ((resultTable[r, bclvCol] * mult) + thin1[2] + thin2[2]) / sage;
+                }
+            }
+        }
+    }
+}
