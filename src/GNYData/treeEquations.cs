@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GnyAppBase.Resources;
 
 namespace GALSALIA.Trees
 {

@@ -1001,13 +1001,13 @@ namespace quaveRio
             }
         }
 
-        public double fYTBH(double SIB, string MFn)
+        public double fYTBH(double SIB, string MFn = "2005-HW-SPP")
         {
             //'YEARS TO BREAST HEIGHT
             return 10.5513 - 0.7565 * SIB + 0.0339 * Math.Pow(SIB, 1.7826);
         }
 
-        public double fDH(double SIB, double BHAge, string MFn)
+        public double fDH(double SIB, double BHAge, string MFn = "2005-HW-SPP")
         {
             //'INITIAL DOMINANT HEIGHT - AGE
             double lr_DH = 0;
@@ -1023,7 +1023,7 @@ namespace quaveRio
             return lr_DH;
         }
 
-        public double fAH(double DH, int ICK, string MFn)
+        public double fAH(double DH, int ICK = 0, string MFn = "2005-HW-SPP")
         {
             //'INITIAL HEIGHT -- DOMINANT HEIGHT OF DIAMETER LARGER THAN AH DIAMETER
 
@@ -1047,7 +1047,7 @@ namespace quaveRio
             return lr_AH;
         }
 
-        public double fxAH_ReverseSolve(double AH, int ICK, string MFn)
+        public double fxAH_ReverseSolve(double AH, int ICK = 0, string MFn = "2005-HW-SPP")
         {
             //solving for dominant height given the AH
 

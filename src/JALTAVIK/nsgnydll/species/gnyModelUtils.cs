@@ -218,7 +218,7 @@ namespace quaveRio
         {
             string sVars = "0,Y,N,RS,0," + si.ToString("0.00") + ",0,2.4,2.4,120,0,0,0,0,0,0,0,0,100";
             SGnyModel md = new SGnyModel();
-            md.SGny(sVars);
+            md.SGny(sVars, ',');
             return md.LastModelRun_Ytbh;
         }
         /// <summary>
@@ -233,7 +233,7 @@ namespace quaveRio
             string sVars = "0,Y,Y," + spp + ",0," + si.ToString("0.00") + ",0,0,0,120,0,0,0,0,0,0,0,0,100";
             SGnyModel md = new SGnyModel();
             double[,] iResultTable = null;
-            md.SGny(sVars, ref iResultTable);
+            md.SGny(sVars, ref iResultTable, ',');
             for (int i = 0; i < iResultTable.GetLength(0); i++)
             {
                 if (iResultTable[i, 26] > lcValue) { lcValue = iResultTable[i, 26]; }
@@ -252,7 +252,7 @@ namespace quaveRio
             string sVars = "0,Y,Y," + spp + ",0," + si.ToString("0.00") + ",0,0,0,120,0,0,0,0,0,0,0,0,100";
             HGnyModel md = new HGnyModel();
             double[,] iResultTable = null;
-            md.HGny(sVars, ref iResultTable);
+            md.HGny(sVars, ref iResultTable, ',');
             for (int i = 0; i < iResultTable.GetLength(0); i++)
             {
                 if (iResultTable[i, 26] > lcValue) { lcValue = iResultTable[i, 26]; }
@@ -269,7 +269,7 @@ namespace quaveRio
         {
             string sVars = string.Format("0,Y,Y,RS,0,{0},0,0,0,120,0,0,0,0,0,0,0,0,{1}", si, stk);
             SGnyModel md = new SGnyModel();
-            md.SGny(sVars);
+            md.SGny(sVars, ',');
             return getCharValueAtSpecifiedAge(age, "MV", "", md.LastModelRun_ResultTable, emVolMethod.HonerEq);
         }
         /// <summary>
@@ -282,7 +282,7 @@ namespace quaveRio
         {
             string sVars = string.Format("0,Y,Y,SM,0,{0},0,0,0,120,0,0,0,0,0,0,0,0,{1}", si, stk);
             HGnyModel md = new HGnyModel();
-            md.HGny(sVars);
+            md.HGny(sVars, ',');
             return getCharValueAtSpecifiedAge(age, "MV", "", md.LastModelRun_ResultTable, emVolMethod.HonerEq);
         }
     }

@@ -66,7 +66,7 @@ namespace GALSALIA.Trees
 
         public string DescriptionShort { get { return (usingCombinedFIADataParameters ? "FIA" : "Base") + "_" + barkFlag.ToString(); } }
         public string Description { get { return ""
-                                                                + (usingCombinedFIADataParameters ? "FIA" : "Base") + (barkFlag == emBarkCode.BarkFactor_0_ib ? " Inside" : " Outside") + " Bark Parameter"
+                                                                + (usingCombinedFIADataParameters ? "FIA" : "Base") + (barkFlag == emBarkCode.ib ? " Inside" : " Outside") + " Bark Parameter"
                                                                 + "; " + (HasPltModifier ? "With" : "No") + " Plantation Modifier"
                                                                 + (!HasParaSubstitute ? "" : "; Using Substitute Species " + paraSubstitute)
                                                                 + (HasBarkFunction ? "; Has Bark Function: b0*D^b1: b0=" + barkParams.b0.ToString("0.000") + ", b1=" + barkParams.b1.ToString("0.000") : "; Has Bark Factor (" + barkParams.pct.ToString("0") + "%)")
