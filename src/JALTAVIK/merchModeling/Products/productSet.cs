@@ -5,12 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using GALSALIA.Utilities;
-using GALSALIA.Utilities.Extensions;
 using GALSALIA.Trees;
-using static GALSALIA.Trees.treeGlobals;
-using static GALSALIA.Utilities.textFormat;
-using static GALSALIA.physLib;
 
 public class productSet : List<product> {
     private bool pulpOnly;

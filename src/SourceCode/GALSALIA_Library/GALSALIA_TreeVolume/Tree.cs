@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GALSALIA.Trees.Products;
 
 namespace GALSALIA.Trees
 {
@@ -44,6 +45,8 @@ namespace GALSALIA.Trees
         public treeMerchCriteria MerchCriteria = new treeMerchCriteria();
         public treeSectionCollection SectionsTotal;
         public treeSectionCollection SectionsMerch;
+        public productSet Products;
+        public DateTime TimeStamp = DateTime.Now;
 
         public Tree(string spp, double dbhObCm, double totalHtM, treeVolumeWeiskOptions volWeiskOptions)
         {
@@ -95,8 +98,17 @@ namespace GALSALIA.Trees
             get
             {
                 SectionsMerch = compileSections(MerchCriteria.stumpHtM, MerchCriteria.minTopDiaIbCm);
+                Products = SectionsMerch == null ? null : new productSet(TimeStamp, Spp, SectionsMerch);
                 return SectionsMerch != null;
             }
+        }
+
+        /// <summary>
+        /// Assigns the merchantable stem to products; CompileSectionsMerch must have run.
+        /// </summary>
+        public bool BuildProducts
+        {
+            get { return Products != null && Products.buildProducts(TimeStamp); }
         }
 
         public double TotVol_ib
