@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GALSALIA.Trees;
-using GnyAppBase.Resources;
 
 namespace GnyAppBase
 {

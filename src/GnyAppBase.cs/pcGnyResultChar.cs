@@ -72,7 +72,7 @@ namespace GnyAppBase
                 return this.DescriptionStandChar
                        + (this.DescriptionUtilizationChar == "" ? "" : " for " + this.DescriptionUtilizationChar)
                        + ((this.eutilization == emGnyCharsUtil.Merch) && (this.estandCharacteristic == emGnyCharsStand.Volume) ? " " + libGnyResultCharacteristics.DescMerchProductVolCriteria : "")
-                       + ((this.eutilization == emGnyCharsUtil.Board) && (this.estandCharacteristic == emGnyCharsStand.Volume) ? " " + libGnyResultCharacteristics.DescMerchProductVolCriteria : "")
+                       + ((this.eutilization == emGnyCharsUtil.Board) && (this.estandCharacteristic == emGnyCharsStand.Volume) ? " " + libGnyResultCharacteristics.DescBoardProductVolCriteria : "")
                        + ".";
             }
         }
@@ -81,7 +81,7 @@ namespace GnyAppBase
         {
             List<string> lret = new List<string>();
 
-            if ((unitType != emUnitType.Unknown) && (this.unitsMet.eName != emGnyUnits.Unknown))
+            if ((unitType != emUnitType.Unknown) && (this.unitsMet.eName != emGnyUnits.Null))
             {
                 if ((unitType == emUnitType.Unknown) && ((object)this.unitsImp != (object)this.unitsMet))
                 {
@@ -117,7 +117,7 @@ namespace GnyAppBase
                    .Select(m => m.Groups[1].Value)
                    .ToList();
 
-            if ((unitType != emUnitType.Unknown) && (this.unitsMet.eName != emGnyUnits.Unknown))
+            if ((unitType != emUnitType.Unknown) && (this.unitsMet.eName != emGnyUnits.Null))
             {
                 words.Add("");
                 words.AddRange(this.GetDescriptionUnit(unitType));

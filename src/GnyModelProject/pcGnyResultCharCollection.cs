@@ -294,17 +294,17 @@ namespace GnyAppBase
                         {
                             if (iResultTable[row, iResultTableAgeCol] == ageInYrs)
                             {
-                                _ret = iResultTable[row, i + 1];
+                                _ret = iResultTable[row, Items[i].index];
 
                                 if (useLastAgeOccurance)
                                 {
                                     while (iResultTable[row, iResultTableAgeCol] == iResultTable[row - 1, iResultTableAgeCol]) { ++row; }
-                                    _ret = iResultTable[row - 1, i + 1];
+                                    _ret = iResultTable[row - 1, Items[i].index];
                                 }
                             }
                             else if (iResultTable[row, iResultTableAgeCol] > ageInYrs)
                             {
-                                _ret = iResultTable[row - 1, i + 1] + (iResultTable[row, i + 1] - iResultTable[row - 1, i + 1]) * ((5 - (iResultTable[row, iResultTableAgeCol] - ageInYrs))/5);
+                                _ret = iResultTable[row - 1, Items[i].index] + (iResultTable[row, Items[i].index] - iResultTable[row - 1, Items[i].index]) * ((5 - (iResultTable[row, iResultTableAgeCol] - ageInYrs))/5);
                             }
                             break;
                         }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Drawing;
 
-using libGreenYield;
-using libPublicLibrary.GeneralUtilities;
 
 
 namespace GnyAppBase

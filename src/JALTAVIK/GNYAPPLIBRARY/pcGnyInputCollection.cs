@@ -132,6 +132,7 @@ namespace GnyAppBase
                 pn.Height = ctlHeight;
                 pn.Width = pnlWidth;
                 pn.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                pn.Enabled = gnyinput.Enabled;
                 gnyinput.pnInput = pn;
             }
             ClearTextHighlighting();

@@ -72,7 +72,7 @@ namespace GnyAppBase
         public string DescriptionTrimmed(bool includeUnits)
         {
             List<string> lines = Regex.Matches(this.Description, "\\s*(.{1,40})(?=\\s|$)").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
-            if (includeUnits && UnitMetric.eName != emGnyUnits.none)
+            if (includeUnits && UnitMetric.eName != emGnyUnits.Null)
             { 
                 lines.Add("");
                 if (UnitImperial != UnitMetric)
@@ -111,6 +111,7 @@ namespace GnyAppBase
             {
                 if (labCtrl != null) labCtrl.ForeColor = value ? Color.Black : Color.Gray;
                 if (valCtrl != null) valCtrl.Enabled = value;
+                if (pnInput != null) pnInput.Enabled = value;
             }
         }
 
@@ -475,7 +476,7 @@ namespace GnyAppBase
                         _allInputs.Items[emGnyInputs.RotationAge].ValueCurrent = (_allInputs.Items[emGnyInputs.RotationAge].getValAsInt + treatmentPeriodLength).ToString();
                 }
             }
-            if (name == "BARem%1" && this._valCtrl.Text == "none" && _allInputs.Items[emGnyInputs.Natural].valCtrl.Text == "Y")
+            if (name == "BARem1" && this._valCtrl.Text == "none" && _allInputs.Items[emGnyInputs.Natural].valCtrl.Text == "Y")
             {
                 _allInputs.Items[emGnyInputs.BARem1].Enabled = false;
                 _allInputs.Items[emGnyInputs.Ct1TrailAdj].Enabled = false;
@@ -490,7 +491,7 @@ namespace GnyAppBase
                     }
                     
             }
-            if (name == "BARem%2") { 
+            if (name == "BARem2") { 
                 double tempVal;
                 if (!Double.TryParse(_valCtrl.Text, out tempVal))
                 {
