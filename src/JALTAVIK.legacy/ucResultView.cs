@@ -791,11 +791,18 @@ namespace JALTAVIK
 		}
 		
 		private void clbResultRunCompare_DragDrop(object sender, DragEventArgs e) {
-		
+			frMain.lsDragItem item = (frMain.lsDragItem)e.Data.GetData(typeof(frMain.lsDragItem));
+			string name = item.gnyRunResult.ScenarioData.scenarioName;
+			if (!gnySavedRunResult.Items.ContainsKey(name)) {
+				gnySavedRunResult.Items.Add(name, item.gnyRunResult.Clone());
+				xUpdateResults();
+			} else {
+				MessageBox.Show("'" + name + "' Name has already been used" + "\n" + "Operation Aborted!", "Compare Model Runs", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
 		}
 		
 		private void clbResultRunCompare_DragEnter(object sender, DragEventArgs e) {
-		
+			e.Effect = e.Data.GetDataPresent(typeof(frMain.lsDragItem)) ? DragDropEffects.Move : DragDropEffects.None;
 		}
 		#endregion
 

@@ -1028,7 +1028,7 @@ namespace JALTAVIK
                 inputScenarios = libGnyInputs.SamplePltScenarios;
             else if (ls.Name == lsSessionSavedInputScenarios.Name)
                 inputScenarios = gnySavedSessionInputScenarios;
-            var mouseLocation = ls.PointToClient(Cursor.Position);
+            var mouseLocation = ls.PointToClient(System.Windows.Forms.Cursor.Position);
             var index = ls.IndexFromPoint(mouseLocation);
             if (inputScenarios != null && index >= 0)
             {
@@ -1047,7 +1047,7 @@ namespace JALTAVIK
         private void lsInputScenarios_MouseLeave(object sender, EventArgs e)
         {
             var ls = (ListBox) sender;
-            var mouseLocation = ls.PointToClient(Cursor.Position);
+            var mouseLocation = ls.PointToClient(System.Windows.Forms.Cursor.Position);
             var index = ls.IndexFromPoint(mouseLocation);
             if (index < 0) gnyToolTip.Hide(ls);
         }

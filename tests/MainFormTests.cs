@@ -1,0 +1,168 @@
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using GnyAppBase;
+using JALTAVIK;
+using Xunit;
+
+namespace daldevelGnyApp.Tests
+{
+    public class MainFormTests
+    {
+        const string Sample = "PLT-CC:Red Spruce Medium Sites (AC10/11)";
+        static frMain form;
+
+        static T Get<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// The main window as the program opens it, back on the default sample with Auto Refresh on.
+        /// </summary>
+        static frMain Form()
+        {
+            if (form == null)
+            {
+                form = new frMain();
+                form.Show();
+            }
+            Get<CheckBox>(form, "ckInputsAutoRefresh").Checked = true;
+            form.mLoadScenarioData(libGnyInputs.SamplePltScenarios[Sample]);
+            Application.DoEvents();
+            return form;
+        }
+
+        static ucResultView View { get { return Get<ucResultView>(form, "gnyResultsView"); } }
+        static DataGridView Grid { get { return Get<DataGridView>(View, "dgvOut"); } }
+        static pcGnyInputCollection Inputs { get { return Get<pcGnyInputCollection>(form, "gnyInputs"); } }
+
+        static double MerchVolumeAt(int age)
+        {
+            DataGridViewRow row = Grid.Rows.Cast<DataGridViewRow>().Last(r => r.Cells["StumpAge"].Value.ToString() == age.ToString());
+            return double.Parse(row.Cells["MerchVolume"].Value.ToString());
+        }
+
+        static void Set(emGnyInputs input, string value)
+        {
+            Inputs.Items[input].valCtrl.Text = value;
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void OpensWithTheDefaultSampleInTableAndChart()
+        {
+            Form();
+            Assert.Equal(new[] { "0", "5", "10", "15", "20", "25", "30", "35", "40" },
+                Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["StumpAge"].Value.ToString()).ToArray());
+            Assert.True(MerchVolumeAt(40) > MerchVolumeAt(20));
+            Chart chart = Get<Chart>(View, "chtResults");
+            string[] visible = Grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible && c.Name != "StumpAge").Select(c => c.Name).ToArray();
+            Assert.Equal(visible, chart.Series.Cast<Series>().Where(s => s.Enabled).Select(s => s.Name).ToArray());
+        }
+
+        [Fact]
+        public void EditingAnInputWithAutoRefreshRerunsTheModel()
+        {
+            Form();
+            double before = MerchVolumeAt(40);
+            Set(emGnyInputs.SiteIndex, "20.00");
+            Assert.True(MerchVolumeAt(40) > before);
+        }
+
+        [Fact]
+        public void RunRerunsWhenAutoRefreshIsOff()
+        {
+            Form();
+            Get<CheckBox>(form, "ckInputsAutoRefresh").Checked = false;
+            double before = MerchVolumeAt(40);
+            Set(emGnyInputs.Stocking, "60");
+            Assert.Equal(before, MerchVolumeAt(40));
+            Get<Button>(form, "bnRun").PerformClick();
+            Application.DoEvents();
+            Assert.True(MerchVolumeAt(40) < before);
+        }
+
+        [Fact]
+        public void SelectingAnotherSampleLoadsAndRunsIt()
+        {
+            Form();
+            ListBox samples = Get<ListBox>(form, "lsSamplePltScenarios");
+            samples.SelectedIndex = 1;
+            Application.DoEvents();
+            string name = samples.Items[1].ToString();
+            Assert.Equal(libGnyInputs.SamplePltScenarios[name].inputLine, Inputs.getGnyDllInputLine.Replace("\t", ","));
+            Assert.Equal(libGnyInputs.SamplePltScenarios[name].Name, Get<pcGnyResult>(form, "gnyRunResult").ScenarioData.Name);
+            Assert.True(Grid.Rows.Count > 9);
+        }
+
+        [Fact]
+        public void CurrentRunIsAddedToTheSessionListOnce()
+        {
+            Form();
+            ListBox session = Get<ListBox>(form, "lsSessionSavedInputScenarios");
+            Set(emGnyInputs.Stocking, "75");
+            int count = session.Items.Count;
+            Assert.True(form.mAddCurrentRunResultToSavedSessionData());
+            Assert.False(form.mAddCurrentRunResultToSavedSessionData());
+            Assert.Equal(count + 1, session.Items.Count);
+        }
+
+        [Fact]
+        public void ComparedRunAddsItsNamedColumns()
+        {
+            Form();
+            ((ToolStripButton)Get<ToolStrip>(form, "tsMain").Items["tsbnEnableRunCompare"]).PerformClick();
+            ListBox samples = Get<ListBox>(form, "lsSamplePltScenarios");
+            pcGnyResult run = Get<pcGnyResult>(form, "gnyRunResult");
+            string runName = run.ScenarioData.scenarioName;
+            DataObject drag = new DataObject(new frMain.lsDragItem(samples, 0, samples.Items[0], run));
+            DragEventArgs e = new DragEventArgs(drag, 0, 0, 0, DragDropEffects.Move, DragDropEffects.None);
+            Call(View, "clbResultRunCompare_DragEnter", Get<CheckedListBox>(View, "clbResultRunCompare"), e);
+            Assert.Equal(DragDropEffects.Move, e.Effect);
+            Call(View, "clbResultRunCompare_DragDrop", Get<CheckedListBox>(View, "clbResultRunCompare"), e);
+            Assert.Contains(runName, View.xRunCompareGetScenariosLoaded());
+
+            ToolStripComboBox filter = (ToolStripComboBox)Get<ToolStrip>(View, "tsTable").Items["tscbFilterDataColumns"];
+            filter.SelectedItem = "Show Current + Compare Runs";
+            Application.DoEvents();
+            Assert.Contains(Grid.Columns.Cast<DataGridViewColumn>(), c => !c.Visible && c.Name == "MerchVolume(" + runName + ")");
+            Get<CheckedListBox>(View, "clbResultRunCompare").SetItemChecked(1, true);
+            View.xUpdateResults();
+            Assert.Contains(Grid.Columns.Cast<DataGridViewColumn>(), c => c.Visible && c.Name == "MerchVolume(" + runName + ")");
+            filter.SelectedItem = "Show Only Currently Active Run";
+            ((ToolStripButton)Get<ToolStrip>(form, "tsMain").Items["tsbnEnableRunCompare"]).PerformClick();
+            Application.DoEvents();
+            Assert.Empty(View.xRunCompareGetScenariosLoaded());
+        }
+
+        [Fact]
+        public void PlantationModifierOptionChangesTheNextRun()
+        {
+            Form();
+            double before = MerchVolumeAt(40);
+            ToolStripDropDownButton options = (ToolStripDropDownButton)Get<ToolStrip>(form, "tsMain").Items["tsdbOptions"];
+            ToolStripMenuItem plt = (ToolStripMenuItem)options.DropDownItems["tsmiOptionEnablePltModiferForTaperEq"];
+            plt.PerformClick();
+            try
+            {
+                Assert.Equal(plt.Checked, gnyOptions.EnablePltModiferForWeiskTaperEquations);
+                Get<Button>(form, "bnRun").PerformClick();
+                Application.DoEvents();
+                Assert.NotEqual(before, MerchVolumeAt(40));
+            }
+            finally
+            {
+                plt.PerformClick();
+            }
+        }
+    }
+}
