@@ -8,30 +8,20 @@ namespace daldevelGnyApp.Tests
 {
     public class InputCollectionTests
     {
-        const string Sample = "PLT-CC:Red Spruce Medium Sites (AC10/11)";
         static pcGnyInputCollection gi;
         static int changes;
 
         /// <summary>
-        /// The input panel as frMain_Load builds it, with the sample scenario loaded.
+        /// The input panel that frMain_Load builds on its TableLayoutPanel and ToolTip, with the sample scenario loaded.
         /// </summary>
         static pcGnyInputCollection LoadSample()
         {
+            MainFormTests.Form();
             if (gi == null)
             {
-                foreach (var keypair in libGnyInputs.gnyModelEquationVersions[emGnyModelEqVer.Current2022])
-                {
-                    libGnyInputs.baseInputs[keypair.Key].initalValueMetric = keypair.Value;
-                    libGnyInputs.baseInputs[keypair.Key].defaultValueMetric = keypair.Value;
-                }
-                TableLayoutPanel tlp = new TableLayoutPanel { Width = 175, Height = 484 };
-                gi = new pcGnyInputCollection(libGnyResultCharacteristics.gnyResultChars, tlp, new ToolTip());
-                tlp.CreateControl();
-                System.IntPtr handle = tlp.Handle;
+                gi = MainFormTests.Inputs;
                 gi.gnyInputCollectionItemChanged += (s, e) => changes++;
             }
-            gi.LoadInputs(libGnyInputs.SamplePltScenarios[Sample].Clone());
-            Application.DoEvents();
             changes = 0;
             return gi;
         }
@@ -46,7 +36,7 @@ namespace daldevelGnyApp.Tests
         public void LoadingASampleGivesItsLineAndRotationValues()
         {
             LoadSample();
-            Assert.Equal(libGnyInputs.SamplePltScenarios[Sample].inputLine, gi.getGnyDllInputLine.Replace("\t", ","));
+            Assert.Equal(libGnyInputs.SamplePltScenarios[MainFormTests.Sample].inputLine, gi.getGnyDllInputLine.Replace("\t", ","));
             double[,] t = gi.getModelRunResultsTable;
             Assert.Equal(t[8, 5].ToString("0.0"), gi.Items[emGnyInputs.RotationDbh].ValueCurrent);
             Assert.Equal(t[8, 26].ToString("0.0"), gi.Items[emGnyInputs.RotationMai].ValueCurrent);
@@ -59,12 +49,12 @@ namespace daldevelGnyApp.Tests
             Assert.False(gi.Items[emGnyInputs.LandCap].Enabled);
             Set(emGnyInputs.SiteIndex, "<LandCapibility>");
             Assert.True(gi.Items[emGnyInputs.LandCap].Enabled);
-            Set(emGnyInputs.LandCap, "8.0");
-            Assert.Equal("19.78", gi.Items[emGnyInputs.SiteIndex].ValueCurrent);
+            Set(emGnyInputs.LandCap, "4.0");
+            Assert.Equal("12.89", gi.Items[emGnyInputs.SiteIndex].ValueCurrent);
             Set(emGnyInputs.LandCap, "<SiteIndex>");
             Assert.False(gi.Items[emGnyInputs.LandCap].Enabled);
-            Set(emGnyInputs.SiteIndex, "20");
-            Assert.Equal("8.1", gi.Items[emGnyInputs.LandCap].ValueCurrent);
+            Set(emGnyInputs.SiteIndex, "14");
+            Assert.Equal("4.6", gi.Items[emGnyInputs.LandCap].ValueCurrent);
         }
 
         [Fact]

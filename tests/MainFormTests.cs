@@ -11,7 +11,7 @@ namespace daldevelGnyApp.Tests
 {
     public class MainFormTests
     {
-        const string Sample = "PLT-CC:Red Spruce Medium Sites (AC10/11)";
+        internal const string Sample = "PLT-CC:Red Spruce Medium Sites (AC10/11)";
         static frMain form;
 
         static T Get<T>(object o, string name)
@@ -28,7 +28,7 @@ namespace daldevelGnyApp.Tests
         /// <summary>
         /// The main window as the program opens it, back on the default sample with Auto Refresh on.
         /// </summary>
-        static frMain Form()
+        internal static frMain Form()
         {
             if (form == null)
             {
@@ -43,7 +43,7 @@ namespace daldevelGnyApp.Tests
 
         static ucResultView View { get { return Get<ucResultView>(form, "gnyResultsView"); } }
         static DataGridView Grid { get { return Get<DataGridView>(View, "dgvOut"); } }
-        static pcGnyInputCollection Inputs { get { return Get<pcGnyInputCollection>(form, "gnyInputs"); } }
+        internal static pcGnyInputCollection Inputs { get { return Get<pcGnyInputCollection>(form, "gnyInputs"); } }
 
         static double MerchVolumeAt(int age)
         {
@@ -102,6 +102,17 @@ namespace daldevelGnyApp.Tests
             Assert.Equal(libGnyInputs.SamplePltScenarios[name].inputLine, Inputs.getGnyDllInputLine.Replace("\t", ","));
             Assert.Equal(libGnyInputs.SamplePltScenarios[name].Name, Get<pcGnyResult>(form, "gnyRunResult").ScenarioData.Name);
             Assert.True(Grid.Rows.Count > 9);
+        }
+
+        [Fact]
+        public void SampleReloadsAfterAHardwoodSpecies()
+        {
+            Form();
+            Set(emGnyInputs.Species, "SM");
+            Assert.Equal("Y", Inputs.Items[emGnyInputs.Natural].ValueCurrent);
+            Form();
+            Assert.Equal(libGnyInputs.SamplePltScenarios[Sample].inputLine, Inputs.getGnyDllInputLine.Replace("\t", ","));
+            Assert.Equal(9, Grid.Rows.Count);
         }
 
         [Fact]

@@ -569,7 +569,7 @@ namespace GnyAppBase
             else
             {
                 if (!_allInputs.Items[emGnyInputs.Species].isSoftwood)
-                    _allInputs.Items[emGnyInputs.Species]._valCtrl.Text = "RS";
+                    _allInputs.Items[emGnyInputs.Species].ValueCurrent = "RS";
                 _allInputs.Items[emGnyInputs.SpacingX].Enabled = true;
                 _allInputs.Items[emGnyInputs.SpacingY].Enabled = true;
                 _allInputs.Items[emGnyInputs.PCTSpacing].Enabled = false;
@@ -615,7 +615,7 @@ namespace GnyAppBase
             bool spTypeChange = newSpType != prevSpType;
             if (newSpType == "HW" && _allInputs.Items[emGnyInputs.Natural]._valCtrl.Text == "N")
             {   //Hardwood natural stand is default
-                _allInputs.Items[emGnyInputs.Natural]._valCtrl.Text = "Y";
+                _allInputs.Items[emGnyInputs.Natural].ValueCurrent = "Y";
                 this.updateState();
             }
             updateVolCalcMethod();
