@@ -128,6 +128,17 @@ namespace daldevelGnyApp.Tests
         }
 
         [Fact]
+        public void ImportFindsASessionScenarioByItsScenarioName()
+        {
+            Form();
+            Set(emGnyInputs.Stocking, "70");
+            Assert.True(form.mAddCurrentRunResultToSavedSessionData());
+            string runName = Get<pcGnyResult>(form, "gnyRunResult").ScenarioData.scenarioName;
+            var found = (pcGnyInputScenarioData)typeof(frMain).GetMethod("lsFindScenarioDataByName", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { runName });
+            Assert.Equal(runName, found?.scenarioName);
+        }
+
+        [Fact]
         public void ComparedRunAddsItsNamedColumns()
         {
             Form();

@@ -469,7 +469,7 @@ namespace JALTAVIK
                 new List<Dictionary<string, pcGnyInputScenarioData>> {libGnyInputs.SamplePltScenarios, gnySavedSessionInputScenarios};
             foreach (var item in theDictAray)
             foreach (var key in item.Keys)
-                if (key == scenarioName)
+                if (key == scenarioName || item[key].scenarioName == scenarioName)
                     result = item[key];
             return result;
         }
