@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Windows.Forms;
 using GnyAppBase;
 using quaveRio;
 using Xunit;
@@ -26,12 +25,6 @@ namespace daldevelGnyApp.Tests
             return gi;
         }
 
-        static void Set(emGnyInputs input, string value)
-        {
-            gi.Items[input].valCtrl.Text = value;
-            Application.DoEvents();
-        }
-
         [Fact]
         public void LoadingASampleGivesItsLineAndRotationValues()
         {
@@ -47,13 +40,13 @@ namespace daldevelGnyApp.Tests
         {
             LoadSample();
             Assert.False(gi.Items[emGnyInputs.LandCap].Enabled);
-            Set(emGnyInputs.SiteIndex, "<LandCapibility>");
+            MainFormTests.Set(emGnyInputs.SiteIndex, "<LandCapibility>");
             Assert.True(gi.Items[emGnyInputs.LandCap].Enabled);
-            Set(emGnyInputs.LandCap, "4.0");
+            MainFormTests.Set(emGnyInputs.LandCap, "4.0");
             Assert.Equal("12.89", gi.Items[emGnyInputs.SiteIndex].ValueCurrent);
-            Set(emGnyInputs.LandCap, "<SiteIndex>");
+            MainFormTests.Set(emGnyInputs.LandCap, "<SiteIndex>");
             Assert.False(gi.Items[emGnyInputs.LandCap].Enabled);
-            Set(emGnyInputs.SiteIndex, "14");
+            MainFormTests.Set(emGnyInputs.SiteIndex, "14");
             Assert.Equal("4.6", gi.Items[emGnyInputs.LandCap].ValueCurrent);
         }
 
@@ -61,10 +54,10 @@ namespace daldevelGnyApp.Tests
         public void OutOfRangeStockingIsFlaggedWithoutAChange()
         {
             LoadSample();
-            Set(emGnyInputs.Stocking, "150");
+            MainFormTests.Set(emGnyInputs.Stocking, "150");
             Assert.Equal(Color.Salmon, gi.Items[emGnyInputs.Stocking].valCtrl.BackColor);
             Assert.Equal(0, changes);
-            Set(emGnyInputs.Stocking, "80");
+            MainFormTests.Set(emGnyInputs.Stocking, "80");
             Assert.NotEqual(Color.Salmon, gi.Items[emGnyInputs.Stocking].valCtrl.BackColor);
             Assert.Equal(1, changes);
         }
@@ -73,7 +66,7 @@ namespace daldevelGnyApp.Tests
         public void HardwoodSpeciesRunsTheHardwoodModel()
         {
             LoadSample();
-            Set(emGnyInputs.Species, "SM");
+            MainFormTests.Set(emGnyInputs.Species, "SM");
             Assert.Equal("Y", gi.Items[emGnyInputs.Natural].ValueCurrent);
             double[,] h = null;
             new HGnyModel().HGny(gi.getGnyDllInputLine, ref h);
@@ -86,13 +79,13 @@ namespace daldevelGnyApp.Tests
         public void BasalAreaRemovalNoneSwitchesANaturalStandToSpacing()
         {
             LoadSample();
-            Set(emGnyInputs.Natural, "Y");
-            Set(emGnyInputs.TreatmentAge1, "40");
-            Set(emGnyInputs.BARem1, "none");
+            MainFormTests.Set(emGnyInputs.Natural, "Y");
+            MainFormTests.Set(emGnyInputs.TreatmentAge1, "40");
+            MainFormTests.Set(emGnyInputs.BARem1, "none");
             Assert.False(gi.Items[emGnyInputs.BARem1].Enabled);
             Assert.True(gi.Items[emGnyInputs.PCTSpacing].Enabled);
-            Set(emGnyInputs.TreatmentAge2, "60");
-            Set(emGnyInputs.BARem2, "none");
+            MainFormTests.Set(emGnyInputs.TreatmentAge2, "60");
+            MainFormTests.Set(emGnyInputs.BARem2, "none");
             Assert.False(gi.Items[emGnyInputs.BARem2].Enabled);
             Assert.Equal("none", gi.Items[emGnyInputs.TreatmentAge2].ValueCurrent);
         }

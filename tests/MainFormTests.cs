@@ -19,10 +19,11 @@ namespace daldevelGnyApp.Tests
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
-        static void Call(object o, string name, params object[] args)
+        static object Call(object o, string name, params object[] args)
         {
-            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+            object result = o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
             Application.DoEvents();
+            return result;
         }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace daldevelGnyApp.Tests
             return double.Parse(row.Cells["MerchVolume"].Value.ToString());
         }
 
-        static void Set(emGnyInputs input, string value)
+        internal static void Set(emGnyInputs input, string value)
         {
             Inputs.Items[input].valCtrl.Text = value;
             Application.DoEvents();
@@ -134,7 +135,7 @@ namespace daldevelGnyApp.Tests
             Set(emGnyInputs.Stocking, "70");
             Assert.True(form.mAddCurrentRunResultToSavedSessionData());
             string runName = Get<pcGnyResult>(form, "gnyRunResult").ScenarioData.scenarioName;
-            var found = (pcGnyInputScenarioData)typeof(frMain).GetMethod("lsFindScenarioDataByName", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { runName });
+            var found = (pcGnyInputScenarioData)Call(form, "lsFindScenarioDataByName", runName);
             Assert.Equal(runName, found?.scenarioName);
         }
 
