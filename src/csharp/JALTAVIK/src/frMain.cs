@@ -794,10 +794,10 @@ namespace JALTAVIK
                                     }
                                 //----- Scenario types record only have the scenario name
                                 //                                 
-                                if (ifResultsLoadedForComparsionMode && !theLine[0].StartsWith("["))
+                                if (ifResultsLoadedForComparsionMode && !theLine[0].StartsWith("[Scenarios"))
                                 {
                                     lsLoadScenarioData(lsFindScenarioDataByName(theLine[0]),"",true);
-                                    gnySavedCompareRunResult.Items.Add(gnyRunResult.ScenarioData.Name, gnyRunResult.Clone());
+                                    gnySavedCompareRunResult.Items.Add(gnyRunResult.ScenarioData.scenarioName, gnyRunResult.Clone());
                                     //--do last
                                     if (!gnyResultsView.xRunCompareEnable) lsEnableRunCompare(true);
                                 }
