@@ -382,7 +382,7 @@ namespace quaveRio
                 PAH = fAH(PHT);
 
                 PCP = fTD(PAH);
-                TFin = fTF(0, PCP, 0, controlParam_plt_tf_model);
+                TFin = fTF(0, PCP, 0, controlParam_nat_tf_model);
 
                 if (mUnit == "Y")
                 {
@@ -391,6 +391,7 @@ namespace quaveRio
                 if (mUnit == "N")
                 {
                     IX1 = Math.Pow((43560 / TFin), 0.5) / 3.28084;
+                    TFin = TFin * 2.471;
                 }
                 IX2 = IX1;
 

@@ -236,7 +236,7 @@ namespace GnyAppBase
                     { emGnyInputs.PltTfModel,           "fTFt" },
                     { emGnyInputs.PltTdModel,           "fTDt" },
                     { emGnyInputs.PltIniTdModel,        "fTDt" },
-                    { emGnyInputs.PltCtTdModel,         "fTDtct" },
+                    { emGnyInputs.PltCtTdModel,         "fTDct" },
                     { emGnyInputs.PltTfMfRatModel,      "fMFt" },
                     { emGnyInputs.PltTbaMbaRatModel,    "fMBAt" },
                     { emGnyInputs.PltMfBfRatModel,      "fBFt" },

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using quaveRio;
 using Xunit;
 
@@ -61,6 +62,39 @@ namespace daldevelGnyApp.Tests
             double[,] i = RunSGny("3,N,N,RS,0,55.77,0,7.87,7.87,40,0,0,0,0,0,0,0,0,85");
             foreach (int r in Rows(m))
                 Assert.Equal(m[r, 13] * 3.28084, i[r, 13], 1);
+        }
+
+        [Fact]
+        public void SGnyNaturalStartsFromTheNaturalDensityInEitherUnit()
+        {
+            const string nat = "1,Y,Y,RS,0,17.00,0,0,0,80,0,0,0,0,0,0,0,0,100";
+            double[,] m = RunSGny(nat);
+            double[,] i = RunSGny("1,N,Y,RS,0,55.77,0,0,0,80,0,0,0,0,0,0,0,0,100");
+            Assert.InRange(m[1, 10] / i[1, 10], 2.46, 2.48);
+
+            SGnyModel s = new SGnyModel();
+            s.setControlParameterWith2022ModelUpdates();
+            double[,] t = null;
+            s.SGny(nat, ref t, ',');
+            Assert.NotEqual(m[1, 10], t[1, 10]);
+        }
+
+        [Fact]
+        public void HGnyImperialSecondThinTriggersAtTheSameDiameter()
+        {
+            double[,] m = null, i = null;
+            new HGnyModel().HGny("1,Y,Y,SM,0,17.00,0,0,0,100,0,0,0,18,24,30,30,0,100", ref m, ',');
+            new HGnyModel().HGny("1,N,Y,SM,0,55.77,0,0,0,100,0,0,0,7.087,9.449,30,30,0,100", ref i, ',');
+            Assert.Equal(Rows(m).Select(r => m[r, 1]), Rows(i).Select(r => i[r, 1]));
+        }
+
+        [Fact]
+        public async Task HGnyWithoutSiteIndexEndsWithNoRows()
+        {
+            double[,] t = null;
+            Task run = Task.Run(() => new HGnyModel().HGny("1,Y,Y,SM,0,0,0,0,0,80,0,0,0,0,0,0,0,0,100", ref t, ','));
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(10000)));
+            Assert.Empty(Rows(t));
         }
 
         [Fact]

@@ -73,21 +73,54 @@ namespace daldevelGnyApp.Tests
             double[,] t = gi.getModelRunResultsTable;
             Assert.Equal(h[8, 5], t[8, 5]);
             Assert.NotEqual(GrowthModelTests.RunSGny(gi.getGnyDllInputLine.Replace("\t", ","))[8, 5], t[8, 5]);
+
+            MainFormTests.Set(emGnyInputs.TreatmentAge1, "30");
+            MainFormTests.Set(emGnyInputs.BARem1, "30");
+            MainFormTests.Set(emGnyInputs.Ct1TrailAdj, "0");
+            double[,] full = (double[,])gi.getModelRunResultsTable.Clone();
+            MainFormTests.Set(emGnyInputs.Ct1TrailAdj, "25");
+            Assert.True(gi.getModelRunResultsTable[8, 10] < full[8, 10]);
         }
 
         [Fact]
         public void BasalAreaRemovalNoneSwitchesANaturalStandToSpacing()
         {
             LoadSample();
+            MainFormTests.Set(emGnyInputs.Metric, "N");
             MainFormTests.Set(emGnyInputs.Natural, "Y");
             MainFormTests.Set(emGnyInputs.TreatmentAge1, "40");
             MainFormTests.Set(emGnyInputs.BARem1, "none");
             Assert.False(gi.Items[emGnyInputs.BARem1].Enabled);
             Assert.True(gi.Items[emGnyInputs.PCTSpacing].Enabled);
+            Assert.Equal("7.9", gi.Items[emGnyInputs.PCTSpacing].ValueCurrent);
             MainFormTests.Set(emGnyInputs.TreatmentAge2, "60");
             MainFormTests.Set(emGnyInputs.BARem2, "none");
             Assert.False(gi.Items[emGnyInputs.BARem2].Enabled);
             Assert.Equal("none", gi.Items[emGnyInputs.TreatmentAge2].ValueCurrent);
+        }
+
+        [Fact]
+        public void HeightGrowthThresholdAppliesWithoutInformationInputs()
+        {
+            LoadSample();
+            gnyOptions.EnablePltHeightGrowthThreshold = true;
+            gi.inputsUpdating = true;
+            string gain = gi.Items[emGnyInputs.GainPctSI].valCtrl.Text, mai = gi.Items[emGnyInputs.RotationMai].valCtrl.Text;
+            try
+            {
+                gi.Items[emGnyInputs.GainPctSI].valCtrl.Text = "";
+                gi.Items[emGnyInputs.RotationMai].valCtrl.Text = "";
+                SGnyModel s = new SGnyModel();
+                gi.ApplyOptionalParametersSgny(s);
+                Assert.Equal(-1, s.controlParam_DomHeightLimitFt);
+            }
+            finally
+            {
+                gi.Items[emGnyInputs.GainPctSI].valCtrl.Text = gain;
+                gi.Items[emGnyInputs.RotationMai].valCtrl.Text = mai;
+                gi.inputsUpdating = false;
+                gnyOptions.EnablePltHeightGrowthThreshold = false;
+            }
         }
     }
 }

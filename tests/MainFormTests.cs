@@ -117,6 +117,24 @@ namespace daldevelGnyApp.Tests
         }
 
         [Fact]
+        public void PreviousEquationVersionLoadsItsOptions()
+        {
+            Form();
+            ToolStripComboBox version = (ToolStripComboBox)Get<ToolStrip>(form, "tsMain").Items["tscbModelEqVer"];
+            version.SelectedItem = emGnyModelEqVer.Previous2008.ToString();
+            Application.DoEvents();
+            try
+            {
+                foreach (var option in libGnyInputs.gnyModelEquationVersions[emGnyModelEqVer.Previous2008])
+                    Assert.Equal(option.Value, Inputs.Items[option.Key].ValueCurrent);
+            }
+            finally
+            {
+                version.SelectedItem = emGnyModelEqVer.Current2022.ToString();
+            }
+        }
+
+        [Fact]
         public void CurrentRunIsAddedToTheSessionListOnce()
         {
             Form();

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using GALSALIA.Trees;
 using quaveRio;
 using Xunit;
@@ -87,6 +89,18 @@ namespace daldevelGnyApp.Tests
             Assert.True(gnyUtil.getModelRunPltYtbhValue(17) > 0);
             Assert.True(gnyUtil.getJaltavikVol_sgny(17, 100, 50) > 0);
             Assert.True(gnyUtil.getJaltavikVol_hgny(15, 100, 52) > 0);
+
+            double vol = gnyUtil.getJaltavikVol_sgny(17.5, 87.5, 50);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-CA");
+            try
+            {
+                Assert.Equal(vol, gnyUtil.getJaltavikVol_sgny(17.5, 87.5, 50));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -336,7 +336,7 @@ namespace quaveRio
 
             if (ls_Sample_Unit_Cn == "N")
             {
-                IMPIN(ref ld_TF, ref ld_IX1, ref ld_IX2, ref ld_TD_IN, ref ld_RDBH, ref ld_CT1_TDBH, ref ld_ISD, ref li_LCAP, ref SIB);
+                IMPIN(ref ld_TF, ref ld_IX1, ref ld_IX2, ref ld_TD_IN, ref ld_RDBH, ref ld_CT1_TDBH, ref ld_CT2_TDBH, ref ld_ISD, ref li_LCAP, ref SIB);
             }
             //'
             //'>ALIGN THE STARTING AGE WITH THE FINAL AGE
@@ -370,7 +370,7 @@ namespace quaveRio
             //'
             //'>INITIAL DOMINANT HEIGHT
 
-            while (ld_AH < 1.3)
+            while (ld_AH < 1.3 && ld_bump_age <= loi * 5)
             {
                 ld_DH = fDH(SIB, ld_bump_age - ld_ytbh + 1, MFn);
                 ld_AH = fAH(ld_DH, li_last_ICK, MFn);
@@ -828,7 +828,7 @@ namespace quaveRio
             }
         }
 
-        private void IMPIN(ref double TF, ref double IX1, ref double IX2, ref double TD, ref double RDBH, ref double TDBH, ref double ISD, ref double LCAP, ref double SIB)
+        private void IMPIN(ref double TF, ref double IX1, ref double IX2, ref double TD, ref double RDBH, ref double TDBH, ref double TDBH2, ref double ISD, ref double LCAP, ref double SIB)
         {
             IX1 = IX1 / 3.28084;
             IX2 = IX2 / 3.28084;
@@ -837,6 +837,7 @@ namespace quaveRio
             TD = TD * 2.54;
             RDBH = RDBH * 2.54;
             TDBH = TDBH * 2.54;
+            TDBH2 = TDBH2 * 2.54;
             if (LCAP == 0)
             {
                 SIB = SIB / 3.28084;

@@ -622,6 +622,7 @@ namespace GnyAppBase
             //--- HW species are run with HGNY, all others with SGNY 
             if (libGnyInputs.gnySpeciesDict.Values.Where(x => x.SppGrp == "HW").Select(x => x.Code).Contains(Items[emGnyInputs.Species].valCtrl.Text))
             {
+                ApplyOptionalParametersHgny(hgny);
                 hgny.HGny(iDllInputLine, ref iResultsTable, 0, 0);
             }
             else
@@ -645,8 +646,9 @@ namespace GnyAppBase
             //--- HW species are run with HGNY, all others with SGNY 
             if (libGnyInputs.gnySpeciesDict.Values.Where(x => x.SppGrp == "HW").Select(x => x.Code).Contains(Items[emGnyInputs.Species].valCtrl.Text))
             {
+                ApplyOptionalParametersHgny(hgny);
                 hgny.HGny(getGnyDllInputLine, ref _lastRun_resultsTable, Items[emGnyInputs.Plot].getValAsInt, 0);
-                _lastRun_inputString = getGnyDllInputLine;
+                _lastRun_inputString = getGnyDllInputLine + " : " + getGnyOptionsInputLine;
             }
             else
             {
@@ -671,7 +673,7 @@ namespace GnyAppBase
                 sgny.setControlParameterDefaultValues();
 
                 double tm;
-                if (gnyOptions.EnablePltHeightGrowthThreshold &&
+                if (gnyOptions.EnablePltHeightGrowthThreshold && getGnyInformationInputDict != null &&
                     getGnyInformationInputDict.ContainsKey(emGnyInputs.GainPctSI) && double.TryParse(getGnyInformationInputDict[emGnyInputs.GainPctSI], out tm) && tm > 0 &&
                     double.TryParse(getGnyAllInputDict[emGnyInputs.SiteIndex], out double tsi) && tsi > 0)
                 {
@@ -757,9 +759,9 @@ namespace GnyAppBase
         }
         public void ApplyOptionalParametersHgny(HGnyModel hgny)
         {
+            hgny.setControlParameterDefaultValues();
             if (getGnyOptionsInputDict != null)
             {
-                hgny.setControlParameterDefaultValues();
                 double tm;
                 if (getGnyOptionsInputDict.ContainsKey(emGnyInputs.Ct1TrailAdj) && double.TryParse(getGnyOptionsInputDict[emGnyInputs.Ct1TrailAdj], out tm))
                 {

@@ -216,9 +216,9 @@ namespace quaveRio
         /// <returns></returns>
         public static double getModelRunPltYtbhValue(double si)
         {
-            string sVars = "0,Y,N,RS,0," + si.ToString("0.00") + ",0,2.4,2.4,120,0,0,0,0,0,0,0,0,100";
+            string sVars = "0\tY\tN\tRS\t0\t" + si.ToString("0.00") + "\t0\t" + 2.4 + "\t" + 2.4 + "\t120\t0\t0\t0\t0\t0\t0\t0\t0\t100";
             SGnyModel md = new SGnyModel();
-            md.SGny(sVars, ',');
+            md.SGny(sVars);
             return md.LastModelRun_Ytbh;
         }
         /// <summary>
@@ -230,10 +230,10 @@ namespace quaveRio
         public static double getModelRunBaseNaturalLcValue_sgny(double si, string spp)
         {
             double lcValue = -1.0;
-            string sVars = "0,Y,Y," + spp + ",0," + si.ToString("0.00") + ",0,0,0,120,0,0,0,0,0,0,0,0,100";
+            string sVars = "0\tY\tY\t" + spp + "\t0\t" + si.ToString("0.00") + "\t0\t0\t0\t120\t0\t0\t0\t0\t0\t0\t0\t0\t100";
             SGnyModel md = new SGnyModel();
             double[,] iResultTable = null;
-            md.SGny(sVars, ref iResultTable, ',');
+            md.SGny(sVars, ref iResultTable);
             for (int i = 0; i < iResultTable.GetLength(0); i++)
             {
                 if (iResultTable[i, 26] > lcValue) { lcValue = iResultTable[i, 26]; }
@@ -249,10 +249,10 @@ namespace quaveRio
         public static double getModelRunBaseNaturalLcValue_hgny(double si, string spp)
         {
             double lcValue = -1.0;
-            string sVars = "0,Y,Y," + spp + ",0," + si.ToString("0.00") + ",0,0,0,120,0,0,0,0,0,0,0,0,100";
+            string sVars = "0\tY\tY\t" + spp + "\t0\t" + si.ToString("0.00") + "\t0\t0\t0\t120\t0\t0\t0\t0\t0\t0\t0\t0\t100";
             HGnyModel md = new HGnyModel();
             double[,] iResultTable = null;
-            md.HGny(sVars, ref iResultTable, ',');
+            md.HGny(sVars, ref iResultTable);
             for (int i = 0; i < iResultTable.GetLength(0); i++)
             {
                 if (iResultTable[i, 26] > lcValue) { lcValue = iResultTable[i, 26]; }
@@ -267,9 +267,9 @@ namespace quaveRio
         /// <returns></returns>
         public static double getJaltavikVol_sgny(double si, double stk, int age)
         {
-            string sVars = string.Format("0,Y,Y,RS,0,{0},0,0,0,120,0,0,0,0,0,0,0,0,{1}", si, stk);
+            string sVars = string.Format("0\tY\tY\tRS\t0\t{0}\t0\t0\t0\t120\t0\t0\t0\t0\t0\t0\t0\t0\t{1}", si, stk);
             SGnyModel md = new SGnyModel();
-            md.SGny(sVars, ',');
+            md.SGny(sVars);
             return getCharValueAtSpecifiedAge(age, "MV", "", md.LastModelRun_ResultTable, emVolMethod.HonerEq);
         }
         /// <summary>
@@ -280,9 +280,9 @@ namespace quaveRio
         /// <returns></returns>
         public static double getJaltavikVol_hgny(double si, double stk, int age)
         {
-            string sVars = string.Format("0,Y,Y,SM,0,{0},0,0,0,120,0,0,0,0,0,0,0,0,{1}", si, stk);
+            string sVars = string.Format("0\tY\tY\tSM\t0\t{0}\t0\t0\t0\t120\t0\t0\t0\t0\t0\t0\t0\t0\t{1}", si, stk);
             HGnyModel md = new HGnyModel();
-            md.HGny(sVars, ',');
+            md.HGny(sVars);
             return getCharValueAtSpecifiedAge(age, "MV", "", md.LastModelRun_ResultTable, emVolMethod.HonerEq);
         }
     }

@@ -187,7 +187,7 @@ namespace GnyAppBase
         public double defaultValueAsDoubleImperial {
             get
             {
-                return defaultValueAsDouble * imperialConversionFactor;
+                return isMetric ? defaultValueAsDouble * imperialConversionFactor : defaultValueAsDouble;
             }
         }
 
