@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using GnyAppBase;
@@ -155,6 +158,12 @@ namespace daldevelGnyApp.Tests
             string runName = Get<pcGnyResult>(form, "gnyRunResult").ScenarioData.scenarioName;
             var found = (pcGnyInputScenarioData)Call(form, "lsFindScenarioDataByName", runName);
             Assert.Equal(runName, found?.scenarioName);
+
+            Assert.Null(Call(form, "lsFindScenarioDataByName", "No Such Scenario"));
+            Assert.Throws<TargetInvocationException>(() => Call(form, "lsLoadScenarioData", null, "", true));
+            double before = MerchVolumeAt(40);
+            Set(emGnyInputs.SiteIndex, "20.00");
+            Assert.True(MerchVolumeAt(40) > before);
         }
 
         [Fact]
@@ -183,6 +192,35 @@ namespace daldevelGnyApp.Tests
             ((ToolStripButton)Get<ToolStrip>(form, "tsMain").Items["tsbnEnableRunCompare"]).PerformClick();
             Application.DoEvents();
             Assert.Empty(View.xRunCompareGetScenariosLoaded());
+        }
+
+        [Fact]
+        public void TransferredChecksRestoreWithoutCarbonUtilization()
+        {
+            Form();
+            Dictionary<string, CheckedListBox> source = View.xGetResultViewOptionsChecklistbox;
+            ucResultView copy = new ucResultView { gnyMainView = form, gnyResultChars = View.gnyResultChars, gnyRunResult = View.gnyRunResult,
+                gnySavedRunResult = View.gnySavedRunResult, gnyContextMenu = View.gnyContextMenu, gnyToolTip = View.gnyToolTip };
+            copy.xTransferResultViewOptionChecks(source);
+            Exception thrown = null;
+            ThreadExceptionEventHandler onThrow = (s, e) => thrown = e.Exception;
+            Application.ThreadException += onThrow;
+            using (System.Windows.Forms.Form host = new System.Windows.Forms.Form())
+            {
+                try
+                {
+                    host.Controls.Add(copy);
+                    host.Show();
+                    Application.DoEvents();
+                }
+                finally
+                {
+                    Application.ThreadException -= onThrow;
+                }
+                Assert.Null(thrown);
+                Assert.Equal(source["chrs"].Items.Cast<string>(), copy.xGetResultViewOptionsChecklistbox["chrs"].Items.Cast<string>());
+                Assert.Equal(source["chrs"].CheckedItems.Cast<string>(), copy.xGetResultViewOptionsChecklistbox["chrs"].CheckedItems.Cast<string>());
+            }
         }
 
         [Fact]

@@ -146,6 +146,7 @@ namespace JALTAVIK
 					if(gnyResultOptionsCheckedState["util"][i])
 						clbUtilization.SetItemChecked(i, true);
 				}
+				updateVisibleStandCharCheckBoxes();
 
 				for(int i=0; i<clbStandCharacteristics.Items.Count; i++){
 					if(gnyResultOptionsCheckedState["chrs"][i]){

@@ -478,9 +478,9 @@ namespace JALTAVIK
         private void lsLoadScenarioData(pcGnyInputScenarioData sd, string listboxName = "",
             bool supressResultsViewUpdate = false)
         {
+            gnyCurrentlyActiveScenarioData = sd.Clone();
             inInputScenarioLoadProcess = true;
             gnyInputs.LoadInputs(sd);
-            gnyCurrentlyActiveScenarioData = sd.Clone();
             lsRunModel(supressResultsViewUpdate);
             //verify which listbox was the origin - to make sure that is not un-selected
 
