@@ -84,5 +84,16 @@ namespace daldevelGnyApp.Tests
             Assert.Equal(d.lengthDef.lengthOptionsFt(true), back.lengthDef.lengthOptionsFt(true));
             Assert.Equal(d.basePriceDollarsM3, back.basePriceDollarsM3);
         }
+
+        [Fact]
+        public void LengthDefinitionsCompareTheirLengthOptions()
+        {
+            var a = new ProductLengthDefinitions(emUnitNames.feet, 8, 0.5, new double[] { 8 }, null);
+            var b = new ProductLengthDefinitions(emUnitNames.feet, 8, 0.5, new double[] { 8, 10 }, null);
+            Assert.True(a == new ProductLengthDefinitions(emUnitNames.feet, 8, 0.5, new double[] { 8 }, null));
+            Assert.True(a != b);
+            Assert.False(a.Equals(b));
+            Assert.False(a.Equals((object)b));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Linq;
 using GnyAppBase;
@@ -98,6 +99,33 @@ namespace daldevelGnyApp.Tests
                 Assert.True(t[8, c] > 0);
             for (int c = 45; c <= 53; c++)
                 Assert.True(t[8, c] > 0);
+            Assert.Equal(t[2, 51] / t[1, 51], t[1, 51] / t[0, 51], 9);
+
+            double[,] imperial = RunWithCarbon("3,N,N,RS,0,55.77,0,7.87,7.87,40,0,0,0,0,0,0,0,0,85").ResultTable;
+            Assert.Equal(t[0, 51] * GnyAppBase.gnyConversionFactors.tnMetPha_tnImpPac, imperial[0, 51], 9);
+        }
+
+        [Fact]
+        public void DeadPoolTransfersKeepTheirCarbon()
+        {
+            var noDecay = libGnyResultCarbon.DecayRatesNS.ToDictionary(d => d.Key, d => 0d);
+            var none = new pcGnyCarbonCbmBiomassPools(0, 0, 0, 0, 0);
+            var dom = new pcCarbonEquDOM(libGnyInputs.gnySpeciesDict["RS"], noDecay, new pcGnyCarbonCbmDomPools(10, 10, 0, 0, 0, 0, 0, 0, 0), none);
+            dom.IncDomPools(none, 5);
+            Assert.Equal(20, dom.CbmDomPoolsCurrent.TotalC, 9);
+
+            var live = new pcGnyCarbonCbmBiomassPools(50, 20, 5, 3, 10);
+            dom.IncDomPools(live, 1);
+            double before = dom.CbmDomPoolsCurrent.TotalC;
+            dom.IncDomPools(live.Clone(0.7), 0);
+            Assert.Equal(before + 0.3 * (live.TotalC - live.MerchStemBark), dom.CbmDomPoolsCurrent.TotalC, 9);
+        }
+
+        [Fact]
+        public void FineRootShareFollowsTheTreesRootMass()
+        {
+            var t = new pcCarbonEquLiveBM(libGnyInputs.gnySpeciesDict["RS"], libGnyResultCarbon.JaltavikSppParmDict["RS"], 10, 10, 1, null);
+            Assert.Equal(0.072 + 0.354 * Math.Exp(-0.06 * t.LvBelowGround_tc * GnyAppBase.gnyConversionFactors.tnC_odKgBm), t.LvFineRoots_tc / t.LvBelowGround_tc, 9);
         }
 
         [Fact]
@@ -107,6 +135,23 @@ namespace daldevelGnyApp.Tests
             int pre = Enumerable.Range(1, 12).First(r => t[r, 1] == 25);
             Assert.True(t[pre + 1, 39] < t[pre, 39]);
             Assert.True(t[pre + 1, 47] > t[pre, 47]);
+        }
+
+        [Fact]
+        public void FractionalBasalAreaRemovalIsACommercialThin()
+        {
+            Assert.True(Run("VolCalcMethod:gnyHoner", PltRsThinned.Replace(",30,", ",30.5,")).IsCT);
+        }
+
+        [Fact]
+        public void CumulativeProductsKeepThinnedVolume()
+        {
+            double[,] t = new double[4, 39];
+            t[0, 1] = 20; t[1, 1] = 25; t[2, 1] = 25; t[3, 1] = 25;
+            t[0, 31] = 50; t[1, 31] = 100; t[2, 31] = 60; t[3, 31] = 60;
+            new pcGnyResultVolumeCompile().RecalculateCulmVolProducts(ref t);
+            Assert.Equal(100, t[2, 35]);
+            Assert.Equal(100, t[3, 35]);
         }
 
         [Fact]
@@ -133,6 +178,11 @@ namespace daldevelGnyApp.Tests
             double[,] t = gr.ResultTable;
             Assert.Equal(t[4, 5] + (t[5, 5] - t[4, 5]) * 0.4, rc.GetCharValueAtSpecifiedAge(emGnyChars.MD, 22, t), 6);
             Assert.Equal(t[8, 31], rc.GetCharValueAtSpecifiedAge(emGnyChars.MPLP, 40, t));
+
+            Assert.Equal(t[0, 5], rc.GetCharValueAtSpecifiedAge(emGnyChars.MD, 0, t, false, true));
+            double[,] thinned = Run("VolCalcMethod:gnyHoner", PltRsThinned).ResultTable;
+            int last = Enumerable.Range(0, thinned.GetLength(0)).Last(r => thinned[r, 1] == 25);
+            Assert.Equal(thinned[last, 5], rc.GetCharValueAtSpecifiedAge(emGnyChars.MD, 25, thinned, false, true));
         }
     }
 }

@@ -490,12 +490,12 @@ namespace GnyAppBase
         {
             get
             {
-                int extint;
-                if (int.TryParse(inputsUsedRequired[emGnyInputs.BARem1], out extint) && extint > 0)
+                double extint;
+                if (double.TryParse(inputsUsedRequired[emGnyInputs.BARem1], out extint) && extint > 0)
                 {
                     return true;
                 }
-                else if (int.TryParse(inputsUsedRequired[emGnyInputs.BARem2], out extint) && extint > 0)
+                else if (double.TryParse(inputsUsedRequired[emGnyInputs.BARem2], out extint) && extint > 0)
                 {
                     return true;
                 }

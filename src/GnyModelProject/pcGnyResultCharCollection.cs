@@ -298,8 +298,8 @@ namespace GnyAppBase
 
                                 if (useLastAgeOccurance)
                                 {
-                                    while (iResultTable[row, iResultTableAgeCol] == iResultTable[row - 1, iResultTableAgeCol]) { ++row; }
-                                    _ret = iResultTable[row - 1, Items[i].index];
+                                    while (row + 1 < iResultTable.GetLength(0) && iResultTable[row + 1, iResultTableAgeCol] == iResultTable[row, iResultTableAgeCol]) { ++row; }
+                                    _ret = iResultTable[row, Items[i].index];
                                 }
                             }
                             else if (iResultTable[row, iResultTableAgeCol] > ageInYrs)

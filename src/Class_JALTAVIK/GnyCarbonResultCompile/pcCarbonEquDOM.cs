@@ -72,7 +72,7 @@ namespace GnyAppBase
             dmCur.VFastBG = v4 * (1d - decayRate[emGnyChars.CDVFB]);
 
             double v5 = (lvCur.Other * 0.04 * 0.75) + (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastAG;
-            dmCur.FastAG = v5 * (1d - decayRate[emGnyChars.CDFA]);
+            dmCur.FastAG = v5 * (1d - decayRate[emGnyChars.CDFA]) - snagBranchLoss;
 
             double v6 = (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastBG;
             dmCur.FastBG = v6 * (1d - decayRate[emGnyChars.CDFB]);
@@ -113,8 +113,8 @@ namespace GnyAppBase
             dmPrv = dmCur.Clone();
 
             // apply non-growth harvest physical transfers
-            dmCur.SnagStem -= dmPrv.SnagStem * (1d - hRatio);
-            dmCur.SnagBranch -= dmPrv.SnagBranch * (1d - hRatio);
+            dmCur.SnagStem -= dmPrv.SnagStem * hRatio;
+            dmCur.SnagBranch -= dmPrv.SnagBranch * hRatio;
             dmCur.VFastAG += (lvPrv.Foliage * hRatio) + (lvPrv.FineRoot * 0.5 * hRatio);
             dmCur.VFastBG += (lvPrv.FineRoot * 0.5 * hRatio);
             dmCur.FastAG += (dmPrv.SnagBranch * hRatio)

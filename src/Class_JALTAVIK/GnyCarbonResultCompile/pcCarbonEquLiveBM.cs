@@ -180,7 +180,7 @@ namespace GnyAppBase
         {
             if (DbhObCm <= 0d) return 0d;
 
-            return pm.C_r + pm.D_r * Math.Exp(pm.E_r * lvBelowGroundOdkg) * gnyConversionFactors.odKgBm_tnC;
+            return pm.C_r + pm.D_r * Math.Exp(pm.E_r * lvBelowGroundOdkg);
         }
 
         public pcGnyCarbonCbmBiomassPools GetCbmPools()

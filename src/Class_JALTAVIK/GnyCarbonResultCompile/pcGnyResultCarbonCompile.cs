@@ -53,7 +53,7 @@ namespace GnyAppBase
             double ht_ly = 0d;
             double tpa_ly = 0d;
 
-            int age = -1;
+            int age = 0;
             int age_ly = 0;
             int perLen_yrs = 0;
 
@@ -124,15 +124,15 @@ namespace GnyAppBase
                         gr.ResultTable[yr, emGnyTable.LvCbmCoarseRootsLv.ToInt()] = lTot.LvCoarseRoots_tcpha * metricMultiplier;
                         gr.ResultTable[yr, emGnyTable.LvCbmFineRootsLv.ToInt()] = lTot.LvFineRoots_tcpha * metricMultiplier;
 
-                        gr.ResultTable[yr, emGnyTable.DmCbmSnagStem.ToInt()] = dMm.CbmDomPoolsCurrent.SnagStem;
-                        gr.ResultTable[yr, emGnyTable.DmCbmSnagBranches.ToInt()] = dMm.CbmDomPoolsCurrent.SnagBranch;
-                        gr.ResultTable[yr, emGnyTable.DmCbmVFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastAG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmVFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastBG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.FastAG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.FastBG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmMedium.ToInt()] = dMm.CbmDomPoolsCurrent.Medium;
-                        gr.ResultTable[yr, emGnyTable.DmCbmSlowAG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowAG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmSlowBG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowBG;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSnagStem.ToInt()] = dMm.CbmDomPoolsCurrent.SnagStem * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSnagBranches.ToInt()] = dMm.CbmDomPoolsCurrent.SnagBranch * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmVFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastAG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmVFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastBG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.FastAG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.FastBG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmMedium.ToInt()] = dMm.CbmDomPoolsCurrent.Medium * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSlowAG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowAG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSlowBG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowBG * metricMultiplier;
                     }
                     else
                     {
@@ -143,15 +143,15 @@ namespace GnyAppBase
                         gr.ResultTable[yr, emGnyTable.LvCbmCoarseRootsLv.ToInt()] = lTot.LvCoarseRoots_tcpha * metricMultiplier;
                         gr.ResultTable[yr, emGnyTable.LvCbmFineRootsLv.ToInt()] = lTot.LvFineRoots_tcpha * metricMultiplier;
 
-                        gr.ResultTable[yr, emGnyTable.DmCbmSnagStem.ToInt()] = dMm.CbmDomPoolsCurrent.SnagStem;
-                        gr.ResultTable[yr, emGnyTable.DmCbmSnagBranches.ToInt()] = dMm.CbmDomPoolsCurrent.SnagBranch;
-                        gr.ResultTable[yr, emGnyTable.DmCbmVFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastAG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmVFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastBG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.FastAG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.FastBG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmMedium.ToInt()] = dMm.CbmDomPoolsCurrent.Medium;
-                        gr.ResultTable[yr, emGnyTable.DmCbmSlowAG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowAG;
-                        gr.ResultTable[yr, emGnyTable.DmCbmSlowBG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowBG;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSnagStem.ToInt()] = dMm.CbmDomPoolsCurrent.SnagStem * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSnagBranches.ToInt()] = dMm.CbmDomPoolsCurrent.SnagBranch * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmVFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastAG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmVFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.VFastBG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmFastAG.ToInt()] = dMm.CbmDomPoolsCurrent.FastAG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmFastBG.ToInt()] = dMm.CbmDomPoolsCurrent.FastBG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmMedium.ToInt()] = dMm.CbmDomPoolsCurrent.Medium * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSlowAG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowAG * metricMultiplier;
+                        gr.ResultTable[yr, emGnyTable.DmCbmSlowBG.ToInt()] = dMm.CbmDomPoolsCurrent.SlowBG * metricMultiplier;
                     }
                 }
             }

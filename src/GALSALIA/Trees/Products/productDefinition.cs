@@ -358,7 +358,7 @@ namespace GALSALIA.Trees.Products
             }
 
             // Return true if the fields match:
-            return a.baseLength == b.baseLength && a.trimLength == b.trimLength && a._lengthOptions.ToString() == b._lengthOptions.ToString() && a._lengthOptionsPricePremium.ToString() == b._lengthOptionsPricePremium.ToString();
+            return a.baseLength == b.baseLength && a.trimLength == b.trimLength && a._lengthOptions.SequenceEqual(b._lengthOptions) && a._lengthOptionsPricePremium.SequenceEqual(b._lengthOptionsPricePremium);
         }
 
         public static bool operator !=(ProductLengthDefinitions a, ProductLengthDefinitions b)
@@ -380,7 +380,7 @@ namespace GALSALIA.Trees.Products
             }
             else
             {
-                return this.baseLength == p.baseLength && this.trimLength == p.trimLength && this._lengthOptions.ToString() == p._lengthOptions.ToString() && this._lengthOptionsPricePremium.ToString() == p._lengthOptionsPricePremium.ToString();
+                return this.baseLength == p.baseLength && this.trimLength == p.trimLength && this._lengthOptions.SequenceEqual(p._lengthOptions) && this._lengthOptionsPricePremium.SequenceEqual(p._lengthOptionsPricePremium);
             }
         }
 
@@ -393,7 +393,7 @@ namespace GALSALIA.Trees.Products
             }
             else
             {
-                return this.baseLength == p.baseLength && this.trimLength == p.trimLength && this._lengthOptions.ToString() == p._lengthOptions.ToString() && this._lengthOptionsPricePremium.ToString() == p._lengthOptionsPricePremium.ToString();
+                return this.baseLength == p.baseLength && this.trimLength == p.trimLength && this._lengthOptions.SequenceEqual(p._lengthOptions) && this._lengthOptionsPricePremium.SequenceEqual(p._lengthOptionsPricePremium);
             }
         }
 

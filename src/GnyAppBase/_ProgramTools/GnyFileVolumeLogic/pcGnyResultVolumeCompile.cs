@@ -409,7 +409,7 @@ namespace GnyAppBase
                                 diaIbCm *
                                 (isMetric
                                     ? 1.0
-                                    : gnyConversionFactors.in_cm); // force diaIb into inches for Pct product equations
+                                    : gnyConversionFactors.in_cm); // force diaIb into cm for Pct product equations
 
                             // just skip veery small rows
                             if (xValue >= 10)
@@ -539,10 +539,10 @@ namespace GnyAppBase
                     // check if next row is new tree
                     if (rSetIdPrev == rSetId && rSetIdPrev != rSetIdPrev2)
                     {
-                        runningTnC[0] += resultTable[r, 34] - resultTable[r - 1, 34];
-                        runningTnC[1] += resultTable[r, 31] - resultTable[r - 1, 31];
-                        runningTnC[2] += resultTable[r, 32] - resultTable[r - 1, 32];
-                        runningTnC[3] += resultTable[r, 33] - resultTable[r - 1, 33];
+                        runningTnC[0] += resultTable[r - 1, 34] - resultTable[r, 34];
+                        runningTnC[1] += resultTable[r - 1, 31] - resultTable[r, 31];
+                        runningTnC[2] += resultTable[r - 1, 32] - resultTable[r, 32];
+                        runningTnC[3] += resultTable[r - 1, 33] - resultTable[r, 33];
                     }
 
                     resultTable[r, 38] = resultTable[r, 34] + runningTnC[0];
@@ -550,8 +550,8 @@ namespace GnyAppBase
                     resultTable[r, 36] = resultTable[r, 32] + runningTnC[2];
                     resultTable[r, 37] = resultTable[r, 33] + runningTnC[3];
 
-                    rSetIdPrev = rSetId;
                     rSetIdPrev2 = rSetIdPrev;
+                    rSetIdPrev = rSetId;
                 }
             }
         }
