@@ -124,7 +124,7 @@ namespace daldevelGnyApp.Tests
         [Fact]
         public void FineRootShareFollowsTheTreesRootMass()
         {
-            var t = new pcCarbonEquLiveBM(libGnyInputs.gnySpeciesDict["RS"], libGnyResultCarbon.JaltavikSppParmDict["RS"], 10, 10, 1, null);
+            var t = new pcCarbonEquLiveBM(libGnyInputs.gnySpeciesDict["RS"], libGnyResultCarbon.GnySppParmDict["RS"], 10, 10, 1, null);
             Assert.Equal(0.072 + 0.354 * Math.Exp(-0.06 * t.LvBelowGround_tc * GnyAppBase.gnyConversionFactors.tnC_odKgBm), t.LvFineRoots_tc / t.LvBelowGround_tc, 9);
         }
 

@@ -56,8 +56,8 @@ namespace GnyAppBase
             double v1 = lvCur.MerchStemBark * 0.0067 + dmPrv.SnagStem;
             dmCur.SnagStem = v1 * (1d - decayRate[emGnyChars.CDSNS]);
 
-            double snagSteamLoss = dmCur.SnagStem * -0.032;
-            dmCur.SnagStem += snagSteamLoss;
+            double snagStemLoss = dmCur.SnagStem * -0.032;
+            dmCur.SnagStem += snagStemLoss;
 
             double v2 = (lvCur.Other * 0.04 * 0.25) + dmPrv.SnagBranch;
             dmCur.SnagBranch = v2 * (1d - decayRate[emGnyChars.CDSNB]);
@@ -77,7 +77,7 @@ namespace GnyAppBase
             double v6 = (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastBG;
             dmCur.FastBG = v6 * (1d - decayRate[emGnyChars.CDFB]);
 
-            dmCur.Medium = dmPrv.Medium * (1d - decayRate[emGnyChars.CDMED]) - snagSteamLoss;
+            dmCur.Medium = dmPrv.Medium * (1d - decayRate[emGnyChars.CDMED]) - snagStemLoss;
             dmCur.SlowAG = dmPrv.Medium * decayRate[emGnyChars.CDMED] * 0.17
                                 + v5 * decayRate[emGnyChars.CDFA] * 0.17
                                 + v3 * decayRate[emGnyChars.CDVFA] * 0.185

@@ -12,7 +12,7 @@ namespace GnyAppBase
 
         public pcCarbonEquLiveBM(
             pcGnySpecies spp,
-            pcGnyCaronEq sppParm,
+            pcGnyCarbonEq sppParm,
             double dbhObCm,
             double totalHtM,
             double treeFreqPerHa,
@@ -30,7 +30,7 @@ namespace GnyAppBase
         }
 
         public pcGnySpecies Spp { get; private set; }
-        public pcGnyCaronEq SppParm { get; private set; }
+        public pcGnyCarbonEq SppParm { get; private set; }
         public double DbhObCm { get; private set; }
         public double TotalHtM { get; private set; }
         public double TreeFreqPerHa { get; private set; }
@@ -162,21 +162,21 @@ namespace GnyAppBase
         /// </summary>
         public double LvTotal_tcpha => LvTotal_tc * TreeFreqPerHa;
 
-        private double calcLambert(pcGnyCaronEqLambertParameterSet pm)
+        private double calcLambert(pcGnyCarbonEqLambertParameterSet pm)
         {
             if (DbhObCm <= 0d) return 0d;
 
             return pm.B1 * DbhObCm.Pow(pm.B2) * TotalHtM.Pow(pm.B3) * gnyConversionFactors.odKgBm_tnC;
         }
 
-        private double calcLiBG(pcGnyCaronEqLiParameterSet pm)
+        private double calcLiBG(pcGnyCarbonEqLiParameterSet pm)
         {
             if (DbhObCm <= 0d) return 0d;
 
             return pm.A_r * lvAboveGroundOdkg.Pow(pm.B_r) * gnyConversionFactors.odKgBm_tnC;
         }
 
-        private double calcLiPropFineRoot(pcGnyCaronEqLiParameterSet pm)
+        private double calcLiPropFineRoot(pcGnyCarbonEqLiParameterSet pm)
         {
             if (DbhObCm <= 0d) return 0d;
 

@@ -5,9 +5,9 @@ namespace GnyAppBase
     /// </summary>
     public class pcGnyCarbonCbmBiomassPools
     {
-        public pcGnyCarbonCbmBiomassPools(double metchStemBark, double other, double foliage, double fineRoot, double coarseRoot)
+        public pcGnyCarbonCbmBiomassPools(double merchStemBark, double other, double foliage, double fineRoot, double coarseRoot)
         {
-            this.MerchStemBark = metchStemBark;
+            this.MerchStemBark = merchStemBark;
             this.Other = other;
             this.Foliage = foliage;
             this.FineRoot = fineRoot;

@@ -8,11 +8,11 @@ namespace GnyAppBase
         public void CalculateCarbonYields(pcGnyResult gr, pcGnyCarbonCbmDomPools iDom = null)
         {
             pcGnySpecies gnySpp = libGnyInputs.gnySpeciesDict[gr.GetSpp];
-            pcGnyCaronEq jaltavikSpp = libGnyResultCarbon.JaltavikSppParmDict[gr.GetSpp];
+            pcGnyCarbonEq sppParm = libGnyResultCarbon.GnySppParmDict[gr.GetSpp];
 
-            pcCarbonEquLiveBM lTotScratch = new pcCarbonEquLiveBM(
+            pcCarbonEquLiveBM lMer = new pcCarbonEquLiveBM(
                 spp: gnySpp,
-                sppParm: jaltavikSpp,
+                sppParm: sppParm,
                 dbhObCm: 0d,
                 totalHtM: 0d,
                 treeFreqPerHa: 0d,
@@ -20,11 +20,11 @@ namespace GnyAppBase
 
             pcCarbonEquLiveBM lTot = new pcCarbonEquLiveBM(
                 spp: gnySpp,
-                sppParm: jaltavikSpp,
+                sppParm: sppParm,
                 dbhObCm: 0d,
                 totalHtM: 0d,
                 treeFreqPerHa: 0d,
-                merEq: lTotScratch);
+                merEq: lMer);
 
             var DecayRates = libGnyResultCarbon.DecayRatesNS;
 
@@ -108,7 +108,7 @@ namespace GnyAppBase
                             if (dbh > 0)
                             {
                                 lTot.ReInitalize(dbh, ht, tpa);
-                                lTotScratch.ReInitalize(dbh_ly, ht_ly, tpa_ly);
+                                lMer.ReInitalize(dbh_ly, ht_ly, tpa_ly);
                             }
 
                             dMm.IncDomPools(lTot.GetCbmPools(), perLen_yrs);

@@ -3,9 +3,9 @@ namespace GnyAppBase
     /// <summary>
     /// Parameters for the live tree biomass equation (multiplier, DBH and height coefficients)
     /// </summary>
-    public class pcGnyCaronEqLambertParameterSet
+    public class pcGnyCarbonEqLambertParameterSet
     {
-        public pcGnyCaronEqLambertParameterSet(double b1, double b2, double b3)
+        public pcGnyCarbonEqLambertParameterSet(double b1, double b2, double b3)
         {
             this.B1 = b1;
             this.B2 = b2;
@@ -31,9 +31,9 @@ namespace GnyAppBase
     /// <summary>
     /// Parameters for live tree below ground biomass fraction model
     /// </summary>
-    public class pcGnyCaronEqLiParameterSet
+    public class pcGnyCarbonEqLiParameterSet
     {
-        public pcGnyCaronEqLiParameterSet(double a_r, double b_r, double c_r, double d_r, double e_r)
+        public pcGnyCarbonEqLiParameterSet(double a_r, double b_r, double c_r, double d_r, double e_r)
         {
             this.A_r = a_r;
             this.B_r = b_r;
@@ -52,14 +52,14 @@ namespace GnyAppBase
     /// <summary>
     /// Parameters for calculation of live tree carbon
     /// </summary>
-    public class pcGnyCaronEq
+    public class pcGnyCarbonEq
     {
-        public pcGnyCaronEq(string species, string speciesCode, string gnyModelSppCode, 
-            pcGnyCaronEqLambertParameterSet bark, 
-            pcGnyCaronEqLambertParameterSet branches, 
-            pcGnyCaronEqLambertParameterSet foliage, 
-            pcGnyCaronEqLambertParameterSet wood,
-            pcGnyCaronEqLiParameterSet roots, 
+        public pcGnyCarbonEq(string species, string speciesCode, string gnyModelSppCode, 
+            pcGnyCarbonEqLambertParameterSet bark, 
+            pcGnyCarbonEqLambertParameterSet branches, 
+            pcGnyCarbonEqLambertParameterSet foliage, 
+            pcGnyCarbonEqLambertParameterSet wood,
+            pcGnyCarbonEqLiParameterSet roots, 
             double softwood,
             double hardwood)
         {
@@ -79,11 +79,11 @@ namespace GnyAppBase
         public string SpeciesCode { get; set; }
         public string GnyModelSppCode { get; set; }
 
-        public pcGnyCaronEqLambertParameterSet Bark { get; private set; }
-        public pcGnyCaronEqLambertParameterSet Branches { get; private set; }
-        public pcGnyCaronEqLambertParameterSet Foliage { get; private set; }
-        public pcGnyCaronEqLambertParameterSet Wood { get; private set; }
-        public pcGnyCaronEqLiParameterSet Roots { get; private set; }
+        public pcGnyCarbonEqLambertParameterSet Bark { get; private set; }
+        public pcGnyCarbonEqLambertParameterSet Branches { get; private set; }
+        public pcGnyCarbonEqLambertParameterSet Foliage { get; private set; }
+        public pcGnyCarbonEqLambertParameterSet Wood { get; private set; }
+        public pcGnyCarbonEqLiParameterSet Roots { get; private set; }
 
         public double Softwood { get; set; }
         public double Hardwood { get; set; }

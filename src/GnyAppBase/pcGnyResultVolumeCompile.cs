@@ -51,14 +51,14 @@ namespace GnyAppBase
             int resultSetId = 0;
             double diaIbCm = 0, diaMcmCm = 0, diaObCm = 0, heightM = 0, heightMcmM = 0, heightTopM = 0;
             double diaObProdStuCm = 0;
-            double topObMerchProdStuCm = 0;
-            double topObProdWstCm = 0;
+            double heightObProdStuM = 0;
+            double heightProdWstM = 0;
             double volProdMwst = 0, volProdPulp = 0, volProdStud = 0, volProdLogs = 0;
             double volTclMwst = 0, volMclMwst = 0, volBclMwst = 0;
             double volTclPulp = 0, volBclPulp = 0;
             double volTotal = 0;
             bool ibTotProductsAddedSameSpp = false;
-            double vol1 = 0d, vol2 = 0d, vol3 = 0d;
+            double heightProdMerchM = 0d, diaProdMerchCm = 0d, diaProdWstCm = 0d;
             bool localVolumeCalculatorActivated = false;
 
             double metricFactor = isMetric ? 1.0 : gnyConversionFactors.m3_ft3;//used to convert volumes only, heights and diameters assumed already converted or meet inout spec check
@@ -119,78 +119,78 @@ namespace GnyAppBase
                             }
                             else
                             {
-                                vol1 = 0;
-                                vol2 = 0;
-                                vol3 = 0;
+                                heightProdMerchM = 0;
+                                diaProdMerchCm = 0;
+                                diaProdWstCm = 0;
                                 diaObProdStuCm = 0;
-                                topObMerchProdStuCm = 0;
-                                topObProdWstCm = 0;
+                                heightObProdStuM = 0;
+                                heightProdWstM = 0;
                                 volBclMwst = volTotal - volTclMwst;
                                 volMclMwst = volTclMwst - volTclPulp;
                                 volBclPulp = volTclPulp;
                                 // compute and adjust according to barkfactors
                                 if (diaObCm == 0 && diaMcmCm == 0)
                                 {
-                                    vol2 = 0;
-                                    vol1 = 0;
-                                    vol3 = diaIbCm;
-                                    topObMerchProdStuCm = 0;
+                                    diaProdMerchCm = 0;
+                                    heightProdMerchM = 0;
+                                    diaProdWstCm = diaIbCm;
+                                    heightObProdStuM = 0;
                                     diaObProdStuCm = 0;
-                                    topObProdWstCm = heightM;
+                                    heightProdWstM = heightM;
                                 }
                                 else
                                 {
                                     if (diaObCm > 0)
                                     {
                                         diaObProdStuCm = diaObCm;
-                                        topObMerchProdStuCm = heightTopM;
+                                        heightObProdStuM = heightTopM;
 
-                                        double ibToTclDiaRatio = resultTable[r, 9] / resultTable[r, 8];
-                                        if (ibToTclDiaRatio > 0.95)
+                                        double bbaToMbaRatio = resultTable[r, 9] / resultTable[r, 8];
+                                        if (bbaToMbaRatio > 0.95)
                                         {
-                                            vol2 = 14.1 * ibToTclDiaRatio;
-                                            vol1 = topObMerchProdStuCm * ibToTclDiaRatio;
+                                            diaProdMerchCm = 14.1 * bbaToMbaRatio;
+                                            heightProdMerchM = heightObProdStuM * bbaToMbaRatio;
                                         }
                                         else
                                         {
                                             // test the ration here as well
-                                            vol2 = (diaMcmCm - diaObCm * ibToTclDiaRatio) / (1 - ibToTclDiaRatio);
-                                            if (vol2 > 14.1 || vol2 < 9.1)
-                                                vol2 = 9.1 + 5 * ibToTclDiaRatio;
-                                            vol1 = (heightMcmM - topObMerchProdStuCm * ibToTclDiaRatio) /
-                                                (1 - ibToTclDiaRatio);
-                                            if (vol1 < 4.5)
-                                                vol1 = 4.5;
-                                            if (vol1 > topObMerchProdStuCm)
-                                                vol1 = topObMerchProdStuCm;
+                                            diaProdMerchCm = (diaMcmCm - diaObCm * bbaToMbaRatio) / (1 - bbaToMbaRatio);
+                                            if (diaProdMerchCm > 14.1 || diaProdMerchCm < 9.1)
+                                                diaProdMerchCm = 9.1 + 5 * bbaToMbaRatio;
+                                            heightProdMerchM = (heightMcmM - heightObProdStuM * bbaToMbaRatio) /
+                                                (1 - bbaToMbaRatio);
+                                            if (heightProdMerchM < 4.5)
+                                                heightProdMerchM = 4.5;
+                                            if (heightProdMerchM > heightObProdStuM)
+                                                heightProdMerchM = heightObProdStuM;
                                         }
                                     }
                                     else
                                     {
                                         diaObProdStuCm = 0;
-                                        topObMerchProdStuCm = 0;
-                                        vol2 = diaMcmCm;
-                                        vol1 = heightMcmM;
+                                        heightObProdStuM = 0;
+                                        diaProdMerchCm = diaMcmCm;
+                                        heightProdMerchM = heightMcmM;
                                     }
 
-                                    double tclToMwstDiaRatio = resultTable[r, 8] / resultTable[r, 7];
-                                    if (tclToMwstDiaRatio > 0.95)
+                                    double mbaToTbaRatio = resultTable[r, 8] / resultTable[r, 7];
+                                    if (mbaToTbaRatio > 0.95)
                                     {
-                                        vol3 = 9.1 * tclToMwstDiaRatio;
-                                        topObProdWstCm = vol1 * tclToMwstDiaRatio;
+                                        diaProdWstCm = 9.1 * mbaToTbaRatio;
+                                        heightProdWstM = heightProdMerchM * mbaToTbaRatio;
                                     }
                                     else
                                     {
-                                        vol3 = (diaIbCm - diaMcmCm * tclToMwstDiaRatio) / (1 - tclToMwstDiaRatio);
-                                        if (vol3 > 9.1 || vol3 < 4.0)
-                                            vol3 = 4 + 5.1 * tclToMwstDiaRatio;
-                                        if (vol3 < 4)
-                                            vol3 = 4;
-                                        topObProdWstCm = (heightM - heightMcmM * tclToMwstDiaRatio) / (1 - tclToMwstDiaRatio);
-                                        if (topObProdWstCm < 2.5)
-                                            topObProdWstCm = 2.5;
-                                        if (topObProdWstCm > vol1)
-                                            topObProdWstCm = vol1;
+                                        diaProdWstCm = (diaIbCm - diaMcmCm * mbaToTbaRatio) / (1 - mbaToTbaRatio);
+                                        if (diaProdWstCm > 9.1 || diaProdWstCm < 4.0)
+                                            diaProdWstCm = 4 + 5.1 * mbaToTbaRatio;
+                                        if (diaProdWstCm < 4)
+                                            diaProdWstCm = 4;
+                                        heightProdWstM = (heightM - heightMcmM * mbaToTbaRatio) / (1 - mbaToTbaRatio);
+                                        if (heightProdWstM < 2.5)
+                                            heightProdWstM = 2.5;
+                                        if (heightProdWstM > heightProdMerchM)
+                                            heightProdWstM = heightProdMerchM;
                                     }
                                 }
                             }
@@ -243,7 +243,7 @@ namespace GnyAppBase
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
                                 {
-                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, vol3, topObProdWstCm,
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdWstCm, heightProdWstM,
                                         volumeCalculator);
                                     if (tree.CompileSectionsMerch)
                                     {
@@ -294,7 +294,7 @@ namespace GnyAppBase
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                                 {
-                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, vol2, vol1,
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdMerchCm, heightProdMerchM,
                                         volumeCalculator);
                                     if (tree.CompileSectionsMerch)
                                     {
@@ -344,7 +344,7 @@ namespace GnyAppBase
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                                 {
-                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaObProdStuCm, topObMerchProdStuCm,
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaObProdStuCm, heightObProdStuM,
                                         volumeCalculator);
                                     if (tree.CompileSectionsMerch)
                                     {
@@ -497,7 +497,7 @@ namespace GnyAppBase
 
         public void RecalculateThiningAndCulmVol(ref double[,] resultTable)
         {
-            double[] runningTnC = new double[3];
+            double[] runningThinVol = new double[3];
             int rSetId = -1;
 
             for (int r = 0; r < resultTable.GetLength(0); r++)
@@ -510,14 +510,14 @@ namespace GnyAppBase
                         resultTable[r, 19] = resultTable[r - 1, 16] - resultTable[r, 16]; // WstThin = prev - curr
                         resultTable[r, 20] = resultTable[r - 1, 17] - resultTable[r, 17]; // PlwThin
                         resultTable[r, 21] = resultTable[r - 1, 18] - resultTable[r, 18]; // SwThin/BDFThin
-                        runningTnC[0] += resultTable[r, 19];
-                        runningTnC[1] += resultTable[r, 20];
-                        runningTnC[2] += resultTable[r, 21];
+                        runningThinVol[0] += resultTable[r, 19];
+                        runningThinVol[1] += resultTable[r, 20];
+                        runningThinVol[2] += resultTable[r, 21];
                     }
 
-                    resultTable[r, 22] = resultTable[r, 16] + runningTnC[0]; // WstCul
-                    resultTable[r, 23] = resultTable[r, 17] + runningTnC[1]; // PlwCul
-                    resultTable[r, 24] = resultTable[r, 18] + runningTnC[2]; // SwCul/BdFCul
+                    resultTable[r, 22] = resultTable[r, 16] + runningThinVol[0]; // WstCul
+                    resultTable[r, 23] = resultTable[r, 17] + runningThinVol[1]; // PlwCul
+                    resultTable[r, 24] = resultTable[r, 18] + runningThinVol[2]; // SwCul/BdFCul
 
                     rSetId = (int)resultTable[r, 1];
                 }
@@ -526,7 +526,7 @@ namespace GnyAppBase
 
         public void RecalculateCulmVolProducts(ref double[,] resultTable)
         {
-            double[] runningTnC = new double[4]; // for CuWst, CuPlw, BdFt, CuFt
+            double[] runningThinVol = new double[4]; // for CuWst, CuPlw, BdFt, CuFt
             int rSetId = -1;
             int rSetIdPrev = -1;
             int rSetIdPrev2 = -1;
@@ -539,16 +539,16 @@ namespace GnyAppBase
                     // check if next row is new tree
                     if (rSetIdPrev == rSetId && rSetIdPrev != rSetIdPrev2)
                     {
-                        runningTnC[0] += resultTable[r - 1, 34] - resultTable[r, 34];
-                        runningTnC[1] += resultTable[r - 1, 31] - resultTable[r, 31];
-                        runningTnC[2] += resultTable[r - 1, 32] - resultTable[r, 32];
-                        runningTnC[3] += resultTable[r - 1, 33] - resultTable[r, 33];
+                        runningThinVol[0] += resultTable[r - 1, 34] - resultTable[r, 34];
+                        runningThinVol[1] += resultTable[r - 1, 31] - resultTable[r, 31];
+                        runningThinVol[2] += resultTable[r - 1, 32] - resultTable[r, 32];
+                        runningThinVol[3] += resultTable[r - 1, 33] - resultTable[r, 33];
                     }
 
-                    resultTable[r, 38] = resultTable[r, 34] + runningTnC[0];
-                    resultTable[r, 35] = resultTable[r, 31] + runningTnC[1];
-                    resultTable[r, 36] = resultTable[r, 32] + runningTnC[2];
-                    resultTable[r, 37] = resultTable[r, 33] + runningTnC[3];
+                    resultTable[r, 38] = resultTable[r, 34] + runningThinVol[0];
+                    resultTable[r, 35] = resultTable[r, 31] + runningThinVol[1];
+                    resultTable[r, 36] = resultTable[r, 32] + runningThinVol[2];
+                    resultTable[r, 37] = resultTable[r, 33] + runningThinVol[3];
 
                     rSetIdPrev2 = rSetIdPrev;
                     rSetIdPrev = rSetId;

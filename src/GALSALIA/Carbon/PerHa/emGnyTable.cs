@@ -13,7 +13,7 @@ namespace GALSALIA.Carbon.PerHa
         Density = emGnyChars.TF,
 
         /// <summary>
-        /// merchantable part of the stand (lTotScratch)
+        /// merchantable part of the stand (lMer)
         /// </summary>
         DBHobLY = emGnyChars.MD,
         HTtotLY = emGnyChars.MH,
