@@ -54,9 +54,9 @@ namespace GnyAppBase
 
                 if (input.StartsWith("|"))
                 {
-                    double[] sndInc = Array.ConvertAll(input.Replace("|", "").Split(':'), double.Parse).ToArray();// ex. |15:35:1|
+                    double[] minMaxInc = Array.ConvertAll(input.Replace("|", "").Split(':'), double.Parse).ToArray();// ex. |15:35:1|
 
-                    for (double d = sndInc[0]; d <= sndInc[1] + sndInc[2] / 1000; d = d + sndInc[2])
+                    for (double d = minMaxInc[0]; d <= minMaxInc[1] + minMaxInc[2] / 1000; d = d + minMaxInc[2])
                     {
                         list.Add(d.ToString(numFormat));
                     }

@@ -16,12 +16,12 @@ namespace GnyAppBase
         private Color valFailBgColor = Color.Salmon;
         private Color valPassBgColor = SystemColors.Window;
 
-        public pcGnyInput(pcGnyInputCollection iAllInputs, pcGnyResultCharCollection iResultChars, emGnyInputType iType, emGnyInputs iName, emGnyUnits iMetUnits, emGnyUnits iImpUnits, bool IisFixedValueList, string[] iValues, string iDefaultValue = "", string iInitialValue = "", bool iEnabled = true, double iImpConversionFactor = 1.0, string iNumFormat = "0")
+        public pcGnyInput(pcGnyInputCollection iAllInputs, pcGnyResultCharCollection iResultChars, emGnyInputType iType, emGnyInputs iName, emGnyUnits iMetUnits, emGnyUnits iImpUnits, bool iIsFixedValueList, string[] iValues, string iDefaultValue = "", string iInitialValue = "", bool iEnabled = true, double iImpConversionFactor = 1.0, string iNumFormat = "0")
         {
             ename = iName;
             Description = libGnyInputs.baseInputsDescriptions.ContainsKey(ename) ? libGnyInputs.baseInputsDescriptions[ename] : "";
             eType = iType;
-            isFixedValuesList = IisFixedValueList;
+            isFixedValuesList = iIsFixedValueList;
             UnitMetric = gnyLibUnit.asDict[iMetUnits];
             UnitImperial = gnyLibUnit.asDict[iImpUnits];
             imperialConversionFactor = iImpConversionFactor;
@@ -229,7 +229,7 @@ namespace GnyAppBase
             {
                 // Set the _valCtrl
                 _valCtrl = value;
-                // Set the change event to refre    sh the input...
+                // Set the change event to refresh the input...
                 if (_valCtrl.DropDownStyle == ComboBoxStyle.DropDownList)
                     _valCtrl.SelectedIndexChanged += input_Changed;
                 else
@@ -700,25 +700,25 @@ namespace GnyAppBase
         }
         private void updateVolCalcMethod()
         {
-            pcGnyInput iViol = _allInputs.Items[emGnyInputs.VolCalcMethod];
-            iViol.valCtrl.Items.Clear();
+            pcGnyInput iVolCalc = _allInputs.Items[emGnyInputs.VolCalcMethod];
+            iVolCalc.valCtrl.Items.Clear();
             if (!this._allInputs.Items[emGnyInputs.Natural].isNat)
             {
-                iViol.valCtrl.Items.AddRange(iViol.values);
-                if (iViol.valCtrl.Text == "")
-                    iViol.valCtrl.Text = "prdYldWeisRatioEq";
+                iVolCalc.valCtrl.Items.AddRange(iVolCalc.values);
+                if (iVolCalc.valCtrl.Text == "")
+                    iVolCalc.valCtrl.Text = "prdYldWeisRatioEq";
             }
             else if (gnyOptions.EnablePctProductsUsingPltRatioEquations && this._allInputs.Items[emGnyInputs.PCTSpacing].Enabled && this._allInputs.Items[emGnyInputs.Species].isSoftwood)
             {
-                iViol.valCtrl.Items.AddRange(iViol.values);
-                if (iViol.valCtrl.Text == "" || !iViol.valCtrl.Text.Contains("prd"))
-                    iViol.valCtrl.Text = "prdYldWeisRatioEq";
+                iVolCalc.valCtrl.Items.AddRange(iVolCalc.values);
+                if (iVolCalc.valCtrl.Text == "" || !iVolCalc.valCtrl.Text.Contains("prd"))
+                    iVolCalc.valCtrl.Text = "prdYldWeisRatioEq";
             }
             else
             {
-                iViol.valCtrl.Items.AddRange(iViol.values.Where(x => !x.Contains("prd")).ToArray());
-                if (iViol.valCtrl.Text == "" || iViol.valCtrl.Text.Contains("prd"))
-                    iViol.valCtrl.Text = "yldWeis";
+                iVolCalc.valCtrl.Items.AddRange(iVolCalc.values.Where(x => !x.Contains("prd")).ToArray());
+                if (iVolCalc.valCtrl.Text == "" || iVolCalc.valCtrl.Text.Contains("prd"))
+                    iVolCalc.valCtrl.Text = "yldWeis";
             }
         }
 

@@ -250,19 +250,19 @@ namespace GnyAppBase
             //-- operatational reference set
             pcGnyInput lc = Items[emGnyInputs.LandCap];
             pcGnyInput si = Items[emGnyInputs.SiteIndex];
-            pcGnyInput fs = null, li = null;
-            double intSpaX, intSpaY;
+            pcGnyInput spcX = null, spcY = null;
+            double spaX, spaY;
 
             //-------- Calculate LC value from SI, or vice versa 
             if (!lc.pnInput.Enabled && si.pnInput.Enabled)
             {
-                double siBase = getModelRunBaseNaturalLcValue();
-                lc.ValueCurrent = siBase.ToString(lc.numFormat);
+                double lcBase = getModelRunBaseNaturalLcValue();
+                lc.ValueCurrent = lcBase.ToString(lc.numFormat);
             }
             else if (!si.pnInput.Enabled && lc.pnInput.Enabled)
             {
-                double lcBase = getModelRunBaseNaturalSiValue();
-                si.ValueCurrent = lcBase.ToString(si.numFormat);
+                double siBase = getModelRunBaseNaturalSiValue();
+                si.ValueCurrent = siBase.ToString(si.numFormat);
             }
 
             //--------- SI Gain percent
@@ -282,12 +282,12 @@ namespace GnyAppBase
 
             //-------- Target stems/ac or TPH
             pcGnyInput tgtstk = Items[emGnyInputs.TargetStems];
-            fs = Items[emGnyInputs.SpacingX];
-            li = Items[emGnyInputs.SpacingY];
-            if (double.TryParse(fs.ValueCurrent, out intSpaX) && double.TryParse(li.ValueCurrent, out intSpaY))
+            spcX = Items[emGnyInputs.SpacingX];
+            spcY = Items[emGnyInputs.SpacingY];
+            if (double.TryParse(spcX.ValueCurrent, out spaX) && double.TryParse(spcY.ValueCurrent, out spaY))
             {
-                double tmpFt = isMetric ? 100 : 208.7103; // 100m or side of one acre in ft
-                tgtstk.valCtrl.Text = (tmpFt / intSpaX * (tmpFt / intSpaY)).ToString(tgtstk.numFormat);
+                double sideLength = isMetric ? 100 : 208.7103; // 100m or side of one acre in ft
+                tgtstk.valCtrl.Text = (sideLength / spaX * (sideLength / spaY)).ToString(tgtstk.numFormat);
             }
             else { tgtstk.valCtrl.Text = "none"; }
 
@@ -813,13 +813,13 @@ namespace GnyAppBase
             double natLc;
             double maxMAI = -1;
             string InputLineBase = getGnyDllInputLineBaseNatural();
-            double[,] tempList = _runGnyModelNaturalBase(InputLineBase);
+            double[,] baseResults = _runGnyModelNaturalBase(InputLineBase);
 
-            for (int i = 0; i < tempList.GetLength(0); i++)
+            for (int i = 0; i < baseResults.GetLength(0); i++)
             {
-                if (tempList[i, 1] > 0)
+                if (baseResults[i, 1] > 0)
                 {
-                    if (tempList[i, 17] / tempList[i, 1] > maxMAI) { maxMAI = tempList[i, 17] / tempList[i, 1]; }
+                    if (baseResults[i, 17] / baseResults[i, 1] > maxMAI) { maxMAI = baseResults[i, 17] / baseResults[i, 1]; }
                 }
             }
 
@@ -830,8 +830,8 @@ namespace GnyAppBase
         public double getModelRunBaseNaturalSiValueSimple()
         {
             string InputLineBase = getGnyDllInputLineBaseNatural();
-            double[,] _sbase = _runGnyModelNaturalBase(InputLineBase);
-            return rchar.GetCharValueAtSpecifiedAge(emGnyChars.TDH, 50, _sbase, true, false);
+            double[,] baseResults = _runGnyModelNaturalBase(InputLineBase);
+            return rchar.GetCharValueAtSpecifiedAge(emGnyChars.TDH, 50, baseResults, true, false);
         }
 
 

@@ -257,15 +257,15 @@ namespace GnyAppBase
             {
                 if (this.inputsUsedRequired != null)
                 {
-                    int thn = int.Parse(this.inputsUsedRequired[emGnyInputs.Stocking]);
+                    int stocking = int.Parse(this.inputsUsedRequired[emGnyInputs.Stocking]);
                     String outa = "";
-                    if (thn >= 70)
+                    if (stocking >= 70)
                         outa = "D";
-                    else if (thn >= 50)
+                    else if (stocking >= 50)
                         outa = "C";
-                    else if (thn >= 30)
+                    else if (stocking >= 30)
                         outa = "B";
-                    else if (thn >= 0)
+                    else if (stocking >= 0)
                         outa = "A";
                     return outa;
                 }
@@ -490,12 +490,12 @@ namespace GnyAppBase
         {
             get
             {
-                double extint;
-                if (double.TryParse(inputsUsedRequired[emGnyInputs.BARem1], out extint) && extint > 0)
+                double extDbl;
+                if (double.TryParse(inputsUsedRequired[emGnyInputs.BARem1], out extDbl) && extDbl > 0)
                 {
                     return true;
                 }
-                else if (double.TryParse(inputsUsedRequired[emGnyInputs.BARem2], out extint) && extint > 0)
+                else if (double.TryParse(inputsUsedRequired[emGnyInputs.BARem2], out extDbl) && extDbl > 0)
                 {
                     return true;
                 }

@@ -46,7 +46,7 @@ namespace JALTAVIK
         private ucResultView gnyResultsView;
 
         private Dictionary<int, Form> gnyRunResultPulledFormCollection = new Dictionary<int, Form>();
-        private bool jaltavikAutoRefreshOnInputChanged;
+        private bool gnyAutoRefreshOnInputChanged;
 
         //control flags
         private bool inInputScenarioLoadProcess;
@@ -418,15 +418,15 @@ namespace JALTAVIK
         private void lsRunModel(bool supressResultViewUpdate = false)
         {
             var gnyDllOutputArray = new double[1, 1];
-            var gnyDllOutputErrorCode = 0d;
-            var debugMode = 1;
+            var ytbh = 0d;
+            var plot = 1;
             var gnyDllInputLine = gnyInputs.getGnyDllInputLine;
             var spCode = gnyDllInputLine.Split('\t')[3];
 
             if (libGnyInputs.gnySpeciesDict.Values.Where(x => x.SppGrp == "HW").Select(x => x.Code).Contains(spCode))
             {
                 gnyInputs.ApplyOptionalParametersHgny(hgny);
-                hgny.HGny(gnyDllInputLine, ref gnyDllOutputArray, debugMode, gnyDllOutputErrorCode, '\t');
+                hgny.HGny(gnyDllInputLine, ref gnyDllOutputArray, plot, ytbh, '\t');
             }
             else
             {
@@ -555,7 +555,7 @@ namespace JALTAVIK
 
         private void ckInputsAutoRefresh_CheckedChanged(object sender, EventArgs e)
         {
-            jaltavikAutoRefreshOnInputChanged = ckInputsAutoRefresh.Checked;
+            gnyAutoRefreshOnInputChanged = ckInputsAutoRefresh.Checked;
         }
 
         private void gnyInputs_gnyInputCollectionItemChanged(object sender, pcGnyInputChangedEventArgs e)
@@ -572,7 +572,7 @@ namespace JALTAVIK
                     gnyInputs.getGnyInputLine(","), gnyInputs.getGnyOptionsInputDict,
                     true);
                 //-------
-                if (jaltavikAutoRefreshOnInputChanged) bnRun_Click(null, null);
+                if (gnyAutoRefreshOnInputChanged) bnRun_Click(null, null);
 
                 //---------
                 Cursor = Cursors.Default;
