@@ -87,15 +87,15 @@ namespace daldevelGnyApp.Tests
             Assert.Equal(15, new HGnyModel().fDH(gnyUtil.fSIm_hgny(15, 30), 30), 2);
             Assert.Equal(-99, gnyUtil.fSIm_hgny(15, 2));
             Assert.True(gnyUtil.getModelRunPltYtbhValue(17) > 0);
-            Assert.True(gnyUtil.getJaltavikVol_sgny(17, 100, 50) > 0);
-            Assert.True(gnyUtil.getJaltavikVol_hgny(15, 100, 52) > 0);
+            Assert.True(gnyUtil.getGnyVol_sgny(17, 100, 50) > 0);
+            Assert.True(gnyUtil.getGnyVol_hgny(15, 100, 52) > 0);
 
-            double vol = gnyUtil.getJaltavikVol_sgny(17.5, 87.5, 50);
+            double vol = gnyUtil.getGnyVol_sgny(17.5, 87.5, 50);
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-CA");
             try
             {
-                Assert.Equal(vol, gnyUtil.getJaltavikVol_sgny(17.5, 87.5, 50));
+                Assert.Equal(vol, gnyUtil.getGnyVol_sgny(17.5, 87.5, 50));
             }
             finally
             {

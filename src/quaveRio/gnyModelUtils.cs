@@ -20,11 +20,11 @@ namespace quaveRio
                 {
                     int iStart = ageInYrs / fivePerUnit;
 
-                    double iSoDBH = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
-                    double iSoDBHT = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
+                    double iSortDBH = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
+                    double iSortDBHT = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
                     double iSortTPA = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
                     double iSortVol = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
-                    Tree ti = new Tree(gnyLib.gnySpp[spp].gnyCode, iSoDBH, iSoDBHT, 1);
+                    Tree ti = new Tree(gnyLib.gnySpp[spp].gnyCode, iSortDBH, iSortDBHT, 1);
                     return chrName == "MV" ? ti.MerVol_ib * iSortTPA : ti.TotVol_ib * iSortTPA;
 
                 }
@@ -32,21 +32,21 @@ namespace quaveRio
                 {
                     int iStart = ageInYrs / fivePerUnit + 1;
                     double iSageNear = iResultTable[iStart, 1];
-                    int iStartPlus = iStart - 1;
+                    int iPrevRow = iStart - 1;
 
-                    double iStartSoDBH = iResultTable[iStartPlus, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
-                    double iStartSoDBHT = iResultTable[iStartPlus, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
-                    double iStartSortTPA = iResultTable[iStartPlus, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
-                    double iStartSortVol = iResultTable[iStartPlus, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
+                    double iStartSortDBH = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
+                    double iStartSortDBHT = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
+                    double iStartSortTPA = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
+                    double iStartSortVol = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
 
-                    Tree ti = new Tree(gnyLib.gnySpp[spp].gnyCode, iStartSoDBH, iStartSoDBHT, 1);
+                    Tree ti = new Tree(gnyLib.gnySpp[spp].gnyCode, iStartSortDBH, iStartSortDBHT, 1);
                     iStartSortVol = chrName == "MV" ? ti.MerVol_ib * iStartSortTPA : ti.TotVol_ib * iStartSortTPA;
 
-                    double iEndSoDBH = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
-                    double iEndSoDBHT = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
+                    double iEndSortDBH = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
+                    double iEndSortDBHT = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
                     double iEndSortTPA = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
                     double iEndSortVol = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
-                    Tree tii = new Tree(gnyLib.gnySpp[spp].gnyCode, iEndSoDBH, iEndSoDBHT, 1);
+                    Tree tii = new Tree(gnyLib.gnySpp[spp].gnyCode, iEndSortDBH, iEndSortDBHT, 1);
                     iEndSortVol = chrName == "MV" ? tii.MerVol_ib * iEndSortTPA : tii.TotVol_ib * iEndSortTPA;
 
                     return iStartSortVol + (iEndSortVol - iStartSortVol) * ((5.0 - (iSageNear - ageInYrs)) / (double)5);
@@ -182,10 +182,10 @@ namespace quaveRio
                 double iBHstandAgeYr = sage - ytbh;
                 double iDHtFt = m.fDH(SIFt, iBHstandAgeYr);
                 double AHFt = m.fAH(iDHtFt);
-                double o = AHFt / gnyConversionFactors.m_ft;
-                if (o > avHtLimit) { o = avHtLimit; }
-                if (o < 1.3) { o = 0; }
-                return o;
+                double avHtM = AHFt / gnyConversionFactors.m_ft;
+                if (avHtM > avHtLimit) { avHtM = avHtLimit; }
+                if (avHtM < 1.3) { avHtM = 0; }
+                return avHtM;
             }
             return 0;
         }
@@ -201,8 +201,8 @@ namespace quaveRio
             if (ytbh < sage)// compute the MAI Height Given  
             {
                 double iBHstandAgeYr = sage - ytbh;
-                double iDHtFt = m.fDH(siM, iBHstandAgeYr);
-                double MaxAHt = m.fAH(iDHtFt);
+                double iDHtM = m.fDH(siM, iBHstandAgeYr);
+                double MaxAHt = m.fAH(iDHtM);
                 if (MaxAHt > avHtLimit) { MaxAHt = avHtLimit; }
                 if (MaxAHt < 1.3) { MaxAHt = 0; }
                 return MaxAHt;
@@ -265,7 +265,7 @@ namespace quaveRio
         /// <param name="si"></param>
         /// <param name="stk"></param>
         /// <returns></returns>
-        public static double getJaltavikVol_sgny(double si, double stk, int age)
+        public static double getGnyVol_sgny(double si, double stk, int age)
         {
             string sVars = string.Format("0\tY\tY\tRS\t0\t{0}\t0\t0\t0\t120\t0\t0\t0\t0\t0\t0\t0\t0\t{1}", si, stk);
             SGnyModel md = new SGnyModel();
@@ -278,7 +278,7 @@ namespace quaveRio
         /// <param name="si"></param>
         /// <param name="stk"></param>
         /// <returns></returns>
-        public static double getJaltavikVol_hgny(double si, double stk, int age)
+        public static double getGnyVol_hgny(double si, double stk, int age)
         {
             string sVars = string.Format("0\tY\tY\tSM\t0\t{0}\t0\t0\t0\t120\t0\t0\t0\t0\t0\t0\t0\t0\t{1}", si, stk);
             HGnyModel md = new HGnyModel();

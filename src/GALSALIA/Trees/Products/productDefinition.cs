@@ -322,16 +322,16 @@ namespace GALSALIA.Trees.Products
         public double getLengthOptionWithHighestPricePremium(bool iUseTrim, double iMaxLogLength)
         {
             double retLogLength = baseLength;
-            double trimlength = iUseTrim ? trimLength : 0;
+            double trimToAdd = iUseTrim ? trimLength : 0;
      
             if(_lengthOptionsPricePremium.Count > 0)
             {
                 double highestPremium = 0;
                 for (int i = 0; i < _lengthOptionsPricePremium.Count; i++)
                 {
-                    if(( _lengthOptions[i]+trimlength <= iMaxLogLength) && (_lengthOptionsPricePremium[i] > highestPremium ))
+                    if(( _lengthOptions[i]+trimToAdd <= iMaxLogLength) && (_lengthOptionsPricePremium[i] > highestPremium ))
                     {
-                        retLogLength = _lengthOptions[i] + trimlength;
+                        retLogLength = _lengthOptions[i] + trimToAdd;
                         highestPremium = _lengthOptionsPricePremium[i];
                     }
                 }

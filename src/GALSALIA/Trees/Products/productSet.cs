@@ -294,14 +294,14 @@ public class productSet : List<product> {
         }
         dt.Rows.Add(nextRow);
 
-        foreach (var lentrim in getDistinctLogLengthsAcrossAllProducts(false)) {
+        foreach (var logLength in getDistinctLogLengthsAcrossAllProducts(false)) {
             nextRow = dt.NewRow();
-            nextRow[0] = (lentrim * uConv).ToString("#.00");
+            nextRow[0] = (logLength * uConv).ToString("#.00");
             foreach (var product in this) {
                 if (product.result != null) {
                     var resNam = product.NameStr2(sys, this.treeSpp, true);
                     foreach (var res in product.result) {
-                        if (res.targetLoglength - product.LengthDef.trimLength == lentrim) {
+                        if (res.targetLoglength - product.LengthDef.trimLength == logLength) {
                             if (iStat == "vol_ib") {
                                 nextRow[resNam] = (double)nextRow[resNam] + res.sumVolumeIb;
                             } else if (iStat == "log_cnt") {
@@ -407,13 +407,13 @@ public class productSet : List<product> {
         }
         dt.Rows.Add(nextRow);
 
-        foreach (var lentrim in getDistinctLogLengthsAcrossAllProducts(false)) {
+        foreach (var logLength in getDistinctLogLengthsAcrossAllProducts(false)) {
             nextRow = dt.NewRow();
-            nextRow[ColNam_logLength] = (lentrim * uConv).ToString("#.00");
+            nextRow[ColNam_logLength] = (logLength * uConv).ToString("#.00");
             foreach (var product in this) {
                 if (product.result != null) {
                     foreach (var res in product.result) {
-                        if (res.targetLoglength - product.LengthDef.trimLength == lentrim) {
+                        if (res.targetLoglength - product.LengthDef.trimLength == logLength) {
                             var topDiaLog = Math.Round(Math.Floor(res.minTopDiaIbCm * uConvDiam / diamStep) * diamStep, 3);
                             var colBin = topDiaLog.ToString("#0") + unitsDiamLabel;
                             if (topDiaLog < Math.Round(diamMin, 3)) {
@@ -617,7 +617,7 @@ public class productSet : List<product> {
         this.productAllocStats.combinationsFound = poss.Count;
         double maxTotal = 0;
         double curTotal = 0;
-        var temRes = this.getDictPrdResults();
+        var bestResults = this.getDictPrdResults();
 
         foreach (var pos in poss) {
             if (pos.Sum() <= remSectionLen && pos.Sum() >= remSectionLen / 2) {
@@ -690,7 +690,7 @@ public class productSet : List<product> {
                         }
                         if (curTotal > maxTotal) {
                             maxTotal = curTotal;
-                            temRes = this.getDictPrdResults();
+                            bestResults = this.getDictPrdResults();
                         }
                     }
                 }
@@ -699,7 +699,7 @@ public class productSet : List<product> {
 
         for (var prdInd = 0; prdInd < this.Count; prdInd++) {
             var product = this[prdInd];
-            product.result = temRes[product.Name];
+            product.result = bestResults[product.Name];
         }
         
         return true;
