@@ -54,7 +54,7 @@ namespace GnyAppBase
 
                 if (input.StartsWith("|"))
                 {
-                    double[] minMaxInc = Array.ConvertAll(input.Replace("|", "").Split(':'), double.Parse).ToArray();// ex. |15:35:1|
+                    double[] minMaxInc = Array.ConvertAll(input.Replace("|", "").Split(':'), double.Parse);// ex. |15:35:1|
 
                     for (double d = minMaxInc[0]; d <= minMaxInc[1] + minMaxInc[2] / 1000; d = d + minMaxInc[2])
                     {
@@ -376,7 +376,7 @@ namespace GnyAppBase
 
                         if (vars[i] != "0")
                         {
-                            s = s + (s == "" ? "" : ", ") + inputParm.name.ToString().Trim() + ":" + vars[i].Trim();
+                            s = s + (s == "" ? "" : ", ") + inputParm.name.Trim() + ":" + vars[i].Trim();
                         }
                     }
                 }

@@ -118,7 +118,7 @@ namespace GnyAppBase
             new pcGnyResultChar(emGnyChars.CDSB,    false, emGnyCharsUtil.Carbon,  emGnyCharsStand.DmSlowBgC,   emGnyUnits.tc_ha,    emGnyUnits.tc_ac,      gnyConversionFactors.tnMetPha_tnImpPac,"0.00", ColorTranslator.FromHtml("#666666"),      ""),
         };
 
-        public static Dictionary<emGnyChars, int> charDictCodes = baseCharacteristics.Select(f => new { ename = f.ename, index = f.index }).ToDictionary(f => f.ename, f => f.index);
+        public static Dictionary<emGnyChars, int> charDictCodes = baseCharacteristics.ToDictionary(f => f.ename, f => f.index);
         public static Dictionary<string, pcGnyResultChar> utilCharNameDict = baseCharacteristics.ToDictionary(f => string.Concat(f.utilization, f.standCharacteristic), f => f);
         public static pcGnyResultCharCollection gnyResultChars = new pcGnyResultCharCollection();
     }

@@ -17,13 +17,12 @@ namespace GnyAppBase
         public pcGnyCarbonCbmBiomassPools(pcCarbonEquLiveBM tTot)
         {
             var mt = tTot.MerEq;
-            var t = tTot;
 
             MerchStemBark = mt.LvStemBark_tcpha * mt.MerVolumeRatio;
 
             Other = (mt.LvStemBark_tcpha * (1d - mt.MerVolumeRatio)
-                         + (t.LvStemBark_tcpha - mt.LvStemBark_tcpha)
-                         + t.LvBranches_tcpha);
+                         + (tTot.LvStemBark_tcpha - mt.LvStemBark_tcpha)
+                         + tTot.LvBranches_tcpha);
 
             Foliage = tTot.LvFoliage_tcpha;
 

@@ -82,7 +82,7 @@ namespace GnyAppBase
                 }
                 else
                     lines.Add("Units: " + this.UnitMetric.Name);
-            };
+            }
             return String.Join(Environment.NewLine, lines);
         }
 
@@ -506,7 +506,7 @@ namespace GnyAppBase
                 _allInputs.Items[emGnyInputs.BARem1].Enabled = true;
                 _allInputs.Items[emGnyInputs.Ct1TrailAdj].Enabled = true;
                 if(_allInputs.Items[emGnyInputs.BARem1].valCtrl.Text == "none")
-                    _allInputs.Items[emGnyInputs.BARem1].valCtrl.Text = _allInputs.Items[emGnyInputs.BARem1].defaultValue;;
+                    _allInputs.Items[emGnyInputs.BARem1].valCtrl.Text = _allInputs.Items[emGnyInputs.BARem1].defaultValue;
                this.updateVolCalcMethod();
             }
             if (name == "Stocking") 

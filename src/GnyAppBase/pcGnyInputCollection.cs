@@ -599,7 +599,7 @@ namespace GnyAppBase
                 {
                     if (item.eType == emGnyInputType.Required && item.valCtrl.Enabled && item.valCtrl.Text != "none" && item.valCtrl.Text != "")
                     {
-                        str.Append("\\b " + item.name.ToString().Trim() + " : \\b0 ");
+                        str.Append("\\b " + item.name.Trim() + " : \\b0 ");
                         str.Append(item.valCtrl.Text);
                         str.Append(", ");
                     }
@@ -810,10 +810,8 @@ namespace GnyAppBase
         //--- returns NAT LC at maxMAI from model rather than input
         public double getModelRunBaseNaturalLcValue()
         {
-            double natLc;
             double maxMAI = -1;
-            string InputLineBase = getGnyDllInputLineBaseNatural();
-            double[,] baseResults = _runGnyModelNaturalBase(InputLineBase);
+            double[,] baseResults = _runGnyModelNaturalBase(getGnyDllInputLineBaseNatural());
 
             for (int i = 0; i < baseResults.GetLength(0); i++)
             {
@@ -823,14 +821,12 @@ namespace GnyAppBase
                 }
             }
 
-            natLc = maxMAI;
-            return natLc;
+            return maxMAI;
         }
 
         public double getModelRunBaseNaturalSiValueSimple()
         {
-            string InputLineBase = getGnyDllInputLineBaseNatural();
-            double[,] baseResults = _runGnyModelNaturalBase(InputLineBase);
+            double[,] baseResults = _runGnyModelNaturalBase(getGnyDllInputLineBaseNatural());
             return rchar.GetCharValueAtSpecifiedAge(emGnyChars.TDH, 50, baseResults, true, false);
         }
 
@@ -839,8 +835,6 @@ namespace GnyAppBase
         {
             double natSi = -1;
             double trgMAI = Items[emGnyInputs.LandCap].getValAsDouble;
-
-            string InputLineBase = getGnyDllInputLineBaseNatural();
 
             //--- step up SI from 5 in decreasing increments until the max MAI exceeds the target
             natSi = 5;

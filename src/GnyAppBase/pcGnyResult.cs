@@ -65,24 +65,23 @@ namespace GnyAppBase
 
             if (inputsUsedOptional != null && inputsUsedOptional.ContainsKey(emGnyInputs.VolCalcMethod))
             {
-                int vc = 0;
                 if (inputsUsedOptional[emGnyInputs.VolCalcMethod] == "yldWeis")
                 {
                     volCompile.RecalculateVolumesUsingProductYields(
                         false, false, IsPLT, IsSoftwoodPCT,
-                        ref productsTable, ref resultTable, GetSppConvertedToProdYld, isMetric, vc);
+                        ref productsTable, ref resultTable, GetSppConvertedToProdYld, isMetric, 0);
                 }
                 else if (inputsUsedOptional[emGnyInputs.VolCalcMethod] == "prdYldWeis")
                 {
                     volCompile.RecalculateVolumesUsingProductYields(
                         true, false, IsPLT, IsSoftwoodPCT,
-                        ref productsTable, ref resultTable, GetSppConvertedToProdYld, isMetric, vc);
+                        ref productsTable, ref resultTable, GetSppConvertedToProdYld, isMetric, 0);
                 }
                 else if (inputsUsedOptional[emGnyInputs.VolCalcMethod] == "prdYldWeisRatioEq")
                 {
                     volCompile.RecalculateVolumesUsingProductYields(
                         true, true, IsPLT, IsSoftwoodPCT,
-                        ref productsTable, ref resultTable, GetSppConvertedToProdYld, isMetric, vc);
+                        ref productsTable, ref resultTable, GetSppConvertedToProdYld, isMetric, 0);
                 }
                 volCompile.RecalculateThiningAndCulmVol(ref resultTable);
                 volCompile.RecalculateMAI(ref resultTable);
@@ -323,7 +322,7 @@ namespace GnyAppBase
                         outArr.Add(devclsAge((float)this.resultTable[resIdx, resCodeAge]));
                     }
                     else
-                    { outArr.Add((float)iSubsitute); }
+                    { outArr.Add(iSubsitute); }
                 }
                 else
                 { outArr.Add(0); }
@@ -482,7 +481,7 @@ namespace GnyAppBase
         {
             get
             {
-                return (inputsUsedRequired[emGnyInputs.Natural] == "N") ? true : false;
+                return inputsUsedRequired[emGnyInputs.Natural] == "N";
             }
         }
 

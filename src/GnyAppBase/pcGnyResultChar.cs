@@ -83,7 +83,7 @@ namespace GnyAppBase
 
             if ((unitType != emUnitType.Unknown) && (this.unitsMet.eName != emGnyUnits.Null))
             {
-                if ((unitType == emUnitType.Unknown) && ((object)this.unitsImp != (object)this.unitsMet))
+                if ((unitType == emUnitType.Unknown) && (this.unitsImp != this.unitsMet))
                 {
                     lret.Add("[units: metric: " + this.unitsMet.Name + "]");
                     lret.Add("[units: imperial: " + this.unitsImp.Name + "]");

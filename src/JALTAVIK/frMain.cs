@@ -120,8 +120,7 @@ namespace JALTAVIK
             gnyRunResult = new pcGnyResult();
             gnySavedCompareRunResult = new pcGnyResultCollection();
 
-            var asm = Assembly.GetEntryAssembly();
-            var an = asm.GetName();
+            var an = Assembly.GetEntryAssembly().GetName();
             Text = string.Format("{0}Nova Scotia Growth and Yield Model {1}.{2}",
                 gnyOptions.isBeta ? "Beta * " : "", an.Version.Major, an.Version.Minor);
             Icon = Resources.icon2;
@@ -308,8 +307,7 @@ namespace JALTAVIK
             if (gnyOptions.EnableUserOptions)
             {
                 //------ other options - not finalized
-                var tsSpacer = new ToolStripSeparator();
-                tsMain.Items.Add(tsSpacer);
+                tsMain.Items.Add(new ToolStripSeparator());
                 var tsDropDownButton = new ToolStripDropDownButton("Options");
                 tsDropDownButton.Name = "tsdbOptions";
                 tsDropDownButton.ToolTipText = "Model Run Options";

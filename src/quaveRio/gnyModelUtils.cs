@@ -23,7 +23,6 @@ namespace quaveRio
                     double iSortDBH = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
                     double iSortDBHT = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
                     double iSortTPA = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
-                    double iSortVol = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
                     Tree ti = new Tree(gnyLib.gnySpp[spp].gnyCode, iSortDBH, iSortDBHT, 1);
                     return chrName == "MV" ? ti.MerVol_ib * iSortTPA : ti.TotVol_ib * iSortTPA;
 
@@ -37,19 +36,17 @@ namespace quaveRio
                     double iStartSortDBH = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
                     double iStartSortDBHT = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
                     double iStartSortTPA = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
-                    double iStartSortVol = iResultTable[iPrevRow, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
 
                     Tree ti = new Tree(gnyLib.gnySpp[spp].gnyCode, iStartSortDBH, iStartSortDBHT, 1);
-                    iStartSortVol = chrName == "MV" ? ti.MerVol_ib * iStartSortTPA : ti.TotVol_ib * iStartSortTPA;
+                    double iStartSortVol = chrName == "MV" ? ti.MerVol_ib * iStartSortTPA : ti.TotVol_ib * iStartSortTPA;
 
                     double iEndSortDBH = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "D"]];
                     double iEndSortDBHT = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "H"]];
                     double iEndSortTPA = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "F"]];
-                    double iEndSortVol = iResultTable[iStart, gnyLib.gnyChrs[chrName.Substring(0, 1) + "V"]];
                     Tree tii = new Tree(gnyLib.gnySpp[spp].gnyCode, iEndSortDBH, iEndSortDBHT, 1);
-                    iEndSortVol = chrName == "MV" ? tii.MerVol_ib * iEndSortTPA : tii.TotVol_ib * iEndSortTPA;
+                    double iEndSortVol = chrName == "MV" ? tii.MerVol_ib * iEndSortTPA : tii.TotVol_ib * iEndSortTPA;
 
-                    return iStartSortVol + (iEndSortVol - iStartSortVol) * ((5.0 - (iSageNear - ageInYrs)) / (double)5);
+                    return iStartSortVol + (iEndSortVol - iStartSortVol) * ((fivePerUnit - (iSageNear - ageInYrs)) / fivePerUnit);
                 }
             }
 
@@ -63,7 +60,7 @@ namespace quaveRio
                 double iStartVal = iResultTable[iStart - 1, chrKey];
                 double iEndVal = iResultTable[iStart, chrKey];
                 double iSageNear = iResultTable[iStart, 1];
-                return iStartVal + (iEndVal - iStartVal) * ((5.0 - (iSageNear - ageInYrs)) / (double)5.0);
+                return iStartVal + (iEndVal - iStartVal) * ((fivePerUnit - (iSageNear - ageInYrs)) / fivePerUnit);
             }
         }
       

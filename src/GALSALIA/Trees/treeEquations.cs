@@ -79,9 +79,8 @@ namespace GALSALIA.Trees
             {
                 double a = Math.Pow(diameter1 / 2.0, 2) * Math.PI;
                 double b = Math.Pow(diameter2 / 2.0, 2) * Math.PI;
-                double c = Length;
 
-                return ((a + b) / 2.0) * c;
+                return ((a + b) / 2.0) * Length;
             }
         }
 

@@ -79,7 +79,7 @@ namespace GALSALIA.Trees
           {"OH",new honerParameters(){ species="OH", frisSppId=102, ATVOL=2.222   ,BTVOL= 300.373  ,TVOLSUBST="WB" ,ATAPER=0.176   ,ATAPERSUBST="  " ,AMVOL=0.9057   ,BMVOL= -0.0708 ,CMVOL=  -0.8375 ,MVOLSUBST="  " }}
     };
 
-    };
+    }
 
     public class treeSpecies
     {
@@ -126,7 +126,7 @@ namespace GALSALIA.Trees
 
         public bool isIn(string iCodeListCommaDelimited)
         {
-            return iCodeListCommaDelimited.ToUpper().Split(',').Contains(code) ? true : false;
+            return iCodeListCommaDelimited.ToUpper().Split(',').Contains(code);
         }
 
 

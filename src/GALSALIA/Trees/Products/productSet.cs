@@ -129,7 +129,7 @@ public class productSet : List<product> {
             if (clone) {
                 resDict.Add(product.Name, product.result == null ? null : product.result.clone);
             } else {
-                resDict.Add(product.Name, product.result == null ? null : product.result);
+                resDict.Add(product.Name, product.result);
             }
         }
         return resDict;
