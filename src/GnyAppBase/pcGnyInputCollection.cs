@@ -633,7 +633,7 @@ namespace GnyAppBase
 
             //---------------------------------------------------------
             //--- subset to only base natural MAX MAI row 
-            if (maxmaiRowOnly) { iResultsTable = iResultsTable.FilterRowsByMaxValueOfSpecfiedColumn(26); }
+            if (maxmaiRowOnly) { iResultsTable = iResultsTable.FilterRowsByMaxValueOfSpecfiedColumn((int)emGnyChars.MCMAI); }
 
             //---------------------------------------------------------
             //--- Optional to recalculate vol and ind 
@@ -815,9 +815,9 @@ namespace GnyAppBase
 
             for (int i = 0; i < baseResults.GetLength(0); i++)
             {
-                if (baseResults[i, 1] > 0)
+                if (baseResults[i, (int)emGnyChars.SAGE] > 0)
                 {
-                    if (baseResults[i, 17] / baseResults[i, 1] > maxMAI) { maxMAI = baseResults[i, 17] / baseResults[i, 1]; }
+                    if (baseResults[i, (int)emGnyChars.MV] / baseResults[i, (int)emGnyChars.SAGE] > maxMAI) { maxMAI = baseResults[i, (int)emGnyChars.MV] / baseResults[i, (int)emGnyChars.SAGE]; }
                 }
             }
 
@@ -841,7 +841,7 @@ namespace GnyAppBase
             double[] siIncs = { 10, 1, .1, .01 };
             foreach (double inc in siIncs)
             {
-                while (_runGnyModelNaturalBase(getGnyDllInputLineBaseNatural(natSi), true)[0, 26] <= trgMAI) { natSi += inc; }
+                while (_runGnyModelNaturalBase(getGnyDllInputLineBaseNatural(natSi), true)[0, (int)emGnyChars.MCMAI] <= trgMAI) { natSi += inc; }
                 natSi -= inc;
             }
 

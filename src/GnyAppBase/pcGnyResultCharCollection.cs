@@ -281,8 +281,8 @@ namespace GnyAppBase
         /// <returns></returns>
         public double GetCharValueAtSpecifiedAge(emGnyChars iCharName, int ageInYrs, double[,] iResultTable, bool useAgeAtBreastHeight = false, bool useLastAgeOccurance = false)
         {
-            int iResultTableAgeCol = 1;
-            if (useAgeAtBreastHeight) iResultTableAgeCol = 2;
+            int iResultTableAgeCol = (int)emGnyChars.SAGE;
+            if (useAgeAtBreastHeight) iResultTableAgeCol = (int)emGnyChars.BAGE;
             double _ret = 0;
             for (int i = 0; i < Items.Count; i++)
             {
@@ -349,7 +349,7 @@ namespace GnyAppBase
 
             for (int row = 0; row < iResultTable.GetLength(0); row++)
             {
-                if (row == 0 || iResultTable[row,1] > 0) // also include initial row
+                if (row == 0 || iResultTable[row, (int)emGnyChars.SAGE] > 0) // also include initial row
                 { 
                     System.Data.DataRow r = ret.NewRow();
                     for (int i = 0; i < ItemsEnabled.Count; i++)
@@ -380,7 +380,7 @@ namespace GnyAppBase
                             ret.Columns.Add(colName);
                             for (int row = 0; row < iResultCollection.Items[aResultName].ResultTable.GetLength(0); row++)
                             {
-                                if (row == 0 || iResultCollection.Items[aResultName].ResultTable[row, 1] > 0) // also include initial row
+                                if (row == 0 || iResultCollection.Items[aResultName].ResultTable[row, (int)emGnyChars.SAGE] > 0) // also include initial row
                                 {
                                     //add new row if needed
                                     if (row >= ret.Rows.Count)

@@ -71,40 +71,40 @@ namespace GnyAppBase
             }
             for (int r = rStart; r < rFinish; r++)
             {
-                if (resultTable[r, 1] > 0) // if this is a valid row id
+                if (resultTable[r, (int)emGnyChars.SAGE] > 0) // if this is a valid row id
                 {
-                    if ((int)resultTable[r, 1] == resultSetId)
+                    if ((int)resultTable[r, (int)emGnyChars.SAGE] == resultSetId)
                         ibTotProductsAddedSameSpp = true;
                     else
                     {
                         ibTotProductsAddedSameSpp = false;
-                        resultSetId = (int)resultTable[r, 1];
+                        resultSetId = (int)resultTable[r, (int)emGnyChars.SAGE];
                     }
 
                     if (!ibTotProductsAddedSameSpp)
                     {
-                        diaIbCm = resultTable[r, 4];
-                        diaMcmCm = resultTable[r, 5];
-                        diaObCm = resultTable[r, 6];
-                        heightM = resultTable[r, 13];
-                        heightMcmM = resultTable[r, 14];
-                        heightTopM = resultTable[r, 15];
+                        diaIbCm = resultTable[r, (int)emGnyChars.TD];
+                        diaMcmCm = resultTable[r, (int)emGnyChars.MD];
+                        diaObCm = resultTable[r, (int)emGnyChars.BD];
+                        heightM = resultTable[r, (int)emGnyChars.TH];
+                        heightMcmM = resultTable[r, (int)emGnyChars.MH];
+                        heightTopM = resultTable[r, (int)emGnyChars.BH];
                     }
 
                     // these are always there regardless
-                    volTotal = resultTable[r, 10];
-                    volTclMwst = resultTable[r, 11];
-                    volTclPulp = resultTable[r, 12];
+                    volTotal = resultTable[r, (int)emGnyChars.TF];
+                    volTclMwst = resultTable[r, (int)emGnyChars.MF];
+                    volTclPulp = resultTable[r, (int)emGnyChars.BF];
 
                     if (addProducts)
                     {
                         if (diaIbCm > 0)
                         {
                             // clear these
-                            resultTable[r, 31] = 0;
-                            resultTable[r, 32] = 0;
-                            resultTable[r, 33] = 0;
-                            resultTable[r, 34] = 0;
+                            resultTable[r, (int)emGnyChars.MPLP] = 0;
+                            resultTable[r, (int)emGnyChars.MSTD] = 0;
+                            resultTable[r, (int)emGnyChars.MLOG] = 0;
+                            resultTable[r, (int)emGnyChars.MWST] = 0;
                             volProdPulp = 0;
                             volProdStud = 0;
                             volProdLogs = 0;
@@ -145,7 +145,7 @@ namespace GnyAppBase
                                         diaObProdStuCm = diaObCm;
                                         heightObProdStuM = heightTopM;
 
-                                        double bbaToMbaRatio = resultTable[r, 9] / resultTable[r, 8];
+                                        double bbaToMbaRatio = resultTable[r, (int)emGnyChars.BBA] / resultTable[r, (int)emGnyChars.MBA];
                                         if (bbaToMbaRatio > 0.95)
                                         {
                                             diaProdMerchCm = 14.1 * bbaToMbaRatio;
@@ -173,7 +173,7 @@ namespace GnyAppBase
                                         heightProdMerchM = heightMcmM;
                                     }
 
-                                    double mbaToTbaRatio = resultTable[r, 8] / resultTable[r, 7];
+                                    double mbaToTbaRatio = resultTable[r, (int)emGnyChars.MBA] / resultTable[r, (int)emGnyChars.TBA];
                                     if (mbaToTbaRatio > 0.95)
                                     {
                                         diaProdWstCm = 9.1 * mbaToTbaRatio;
@@ -198,11 +198,11 @@ namespace GnyAppBase
                     }
 
                     // total logs
-                    if (resultTable[r, 4] > 0)
+                    if (resultTable[r, (int)emGnyChars.TD] > 0)
                     {
                         if (ibTotProductsAddedSameSpp)
                         {
-                            resultTable[r, 16] = (resultTable[r - 1, 16] / resultTable[r - 1, 10]) * resultTable[r, 10];
+                            resultTable[r, (int)emGnyChars.TV] = (resultTable[r - 1, (int)emGnyChars.TV] / resultTable[r - 1, (int)emGnyChars.TF]) * resultTable[r, (int)emGnyChars.TF];
                             if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
                             {
                                 volProdMwst += productCollection.total.mwst * volBclMwst;
@@ -233,13 +233,13 @@ namespace GnyAppBase
                                             tree.Spp.honerSppCode);
                                     for (int i = r - 1; i > rStart; i--)
                                     {
-                                        resultTable[i, 16] *= scaleFactor;
+                                        resultTable[i, (int)emGnyChars.TV] *= scaleFactor;
                                     }
 
                                     localVolumeCalculatorActivated = false;
                                 }
 
-                                resultTable[r, 16] = honerVol * metricFactor * resultTable[r, 10];
+                                resultTable[r, (int)emGnyChars.TV] = honerVol * metricFactor * resultTable[r, (int)emGnyChars.TF];
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
                                 {
@@ -268,11 +268,11 @@ namespace GnyAppBase
                     }
 
                     // total merch
-                    if (resultTable[r, 5] > 0)
+                    if (resultTable[r, (int)emGnyChars.MD] > 0)
                     {
                         if (ibTotProductsAddedSameSpp)
                         {
-                            resultTable[r, 17] = (resultTable[r - 1, 17] / resultTable[r - 1, 11]) * resultTable[r, 11];
+                            resultTable[r, (int)emGnyChars.MV] = (resultTable[r - 1, (int)emGnyChars.MV] / resultTable[r - 1, (int)emGnyChars.MF]) * resultTable[r, (int)emGnyChars.MF];
                             if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                             {
                                 volProdMwst += productCollection.merch.mwst * volMclMwst;
@@ -288,9 +288,9 @@ namespace GnyAppBase
                             GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
                             if (tree.CompileSectionsMerch)
                             {
-                                resultTable[r, 17] = tree.MerVol_ib * metricFactor * resultTable[r, 11];
-                                if (resultTable[r, 17] > resultTable[r, 16])
-                                    resultTable[r, 17] = resultTable[r, 16];
+                                resultTable[r, (int)emGnyChars.MV] = tree.MerVol_ib * metricFactor * resultTable[r, (int)emGnyChars.MF];
+                                if (resultTable[r, (int)emGnyChars.MV] > resultTable[r, (int)emGnyChars.TV])
+                                    resultTable[r, (int)emGnyChars.MV] = resultTable[r, (int)emGnyChars.TV];
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                                 {
@@ -319,11 +319,11 @@ namespace GnyAppBase
                     }
 
                     // total cut
-                    if (resultTable[r, 6] > 0)
+                    if (resultTable[r, (int)emGnyChars.BD] > 0)
                     {
                         if (ibTotProductsAddedSameSpp)
                         {
-                            resultTable[r, 18] = (resultTable[r - 1, 18] / resultTable[r - 1, 12]) * resultTable[r, 12];
+                            resultTable[r, (int)emGnyChars.BV] = (resultTable[r - 1, (int)emGnyChars.BV] / resultTable[r - 1, (int)emGnyChars.BF]) * resultTable[r, (int)emGnyChars.BF];
                             if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                             {
                                 volProdMwst += productCollection.board.mwst * volBclPulp;
@@ -340,7 +340,7 @@ namespace GnyAppBase
                             tree.MerchCriteria.minTopDiaIbCm = 10.16; // use 4 inch topdia for totcuft
                             if (tree.CompileSectionsMerch)
                             {
-                                resultTable[r, 18] = tree.MerVol_ib * metricFactor * resultTable[r, 12];
+                                resultTable[r, (int)emGnyChars.BV] = tree.MerVol_ib * metricFactor * resultTable[r, (int)emGnyChars.BF];
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                                 {
@@ -372,7 +372,7 @@ namespace GnyAppBase
                     if (addProducts)
                     {
                         double pVolTotal = volProdMwst + volProdPulp + volProdStud + volProdLogs;
-                        double diVolTotal = resultTable[r, 17];
+                        double diVolTotal = resultTable[r, (int)emGnyChars.MV];
                         double scalFactor = 1;
 
                         // apply saved scaling factor
@@ -486,10 +486,10 @@ namespace GnyAppBase
                             }
                         }
 
-                        resultTable[r, 34] += volProdMwst; // wst
-                        resultTable[r, 31] += volProdPulp; // plw
-                        resultTable[r, 32] += volProdStud; // sw
-                        resultTable[r, 33] += volProdLogs; // log
+                        resultTable[r, (int)emGnyChars.MWST] += volProdMwst; // wst
+                        resultTable[r, (int)emGnyChars.MPLP] += volProdPulp; // plw
+                        resultTable[r, (int)emGnyChars.MSTD] += volProdStud; // sw
+                        resultTable[r, (int)emGnyChars.MLOG] += volProdLogs; // log
                     }
                 }
             }
@@ -502,24 +502,24 @@ namespace GnyAppBase
 
             for (int r = 0; r < resultTable.GetLength(0); r++)
             {
-                if (resultTable[r, 1] > 0)
+                if (resultTable[r, (int)emGnyChars.SAGE] > 0)
                 {
                     // check if next row is new tree
-                    if (rSetId == (int)resultTable[r, 1])
+                    if (rSetId == (int)resultTable[r, (int)emGnyChars.SAGE])
                     {
-                        resultTable[r, 19] = resultTable[r - 1, 16] - resultTable[r, 16]; // WstThin = prev - curr
-                        resultTable[r, 20] = resultTable[r - 1, 17] - resultTable[r, 17]; // PlwThin
-                        resultTable[r, 21] = resultTable[r - 1, 18] - resultTable[r, 18]; // SwThin/BDFThin
-                        runningThinVol[0] += resultTable[r, 19];
-                        runningThinVol[1] += resultTable[r, 20];
-                        runningThinVol[2] += resultTable[r, 21];
+                        resultTable[r, (int)emGnyChars.TCTV] = resultTable[r - 1, (int)emGnyChars.TV] - resultTable[r, (int)emGnyChars.TV]; // WstThin = prev - curr
+                        resultTable[r, (int)emGnyChars.MCTV] = resultTable[r - 1, (int)emGnyChars.MV] - resultTable[r, (int)emGnyChars.MV]; // PlwThin
+                        resultTable[r, (int)emGnyChars.BCTV] = resultTable[r - 1, (int)emGnyChars.BV] - resultTable[r, (int)emGnyChars.BV]; // SwThin/BDFThin
+                        runningThinVol[0] += resultTable[r, (int)emGnyChars.TCTV];
+                        runningThinVol[1] += resultTable[r, (int)emGnyChars.MCTV];
+                        runningThinVol[2] += resultTable[r, (int)emGnyChars.BCTV];
                     }
 
-                    resultTable[r, 22] = resultTable[r, 16] + runningThinVol[0]; // WstCul
-                    resultTable[r, 23] = resultTable[r, 17] + runningThinVol[1]; // PlwCul
-                    resultTable[r, 24] = resultTable[r, 18] + runningThinVol[2]; // SwCul/BdFCul
+                    resultTable[r, (int)emGnyChars.TCV] = resultTable[r, (int)emGnyChars.TV] + runningThinVol[0]; // WstCul
+                    resultTable[r, (int)emGnyChars.MCV] = resultTable[r, (int)emGnyChars.MV] + runningThinVol[1]; // PlwCul
+                    resultTable[r, (int)emGnyChars.BCV] = resultTable[r, (int)emGnyChars.BV] + runningThinVol[2]; // SwCul/BdFCul
 
-                    rSetId = (int)resultTable[r, 1];
+                    rSetId = (int)resultTable[r, (int)emGnyChars.SAGE];
                 }
             }
         }
@@ -533,22 +533,22 @@ namespace GnyAppBase
 
             for (int r = 0; r < resultTable.GetLength(0); r++)
             {
-                if (resultTable[r, 1] > 0)
+                if (resultTable[r, (int)emGnyChars.SAGE] > 0)
                 {
-                    rSetId = (int)resultTable[r, 1];
+                    rSetId = (int)resultTable[r, (int)emGnyChars.SAGE];
                     // check if next row is new tree
                     if (rSetIdPrev == rSetId && rSetIdPrev != rSetIdPrev2)
                     {
-                        runningThinVol[0] += resultTable[r - 1, 34] - resultTable[r, 34];
-                        runningThinVol[1] += resultTable[r - 1, 31] - resultTable[r, 31];
-                        runningThinVol[2] += resultTable[r - 1, 32] - resultTable[r, 32];
-                        runningThinVol[3] += resultTable[r - 1, 33] - resultTable[r, 33];
+                        runningThinVol[0] += resultTable[r - 1, (int)emGnyChars.MWST] - resultTable[r, (int)emGnyChars.MWST];
+                        runningThinVol[1] += resultTable[r - 1, (int)emGnyChars.MPLP] - resultTable[r, (int)emGnyChars.MPLP];
+                        runningThinVol[2] += resultTable[r - 1, (int)emGnyChars.MSTD] - resultTable[r, (int)emGnyChars.MSTD];
+                        runningThinVol[3] += resultTable[r - 1, (int)emGnyChars.MLOG] - resultTable[r, (int)emGnyChars.MLOG];
                     }
 
-                    resultTable[r, 38] = resultTable[r, 34] + runningThinVol[0];
-                    resultTable[r, 35] = resultTable[r, 31] + runningThinVol[1];
-                    resultTable[r, 36] = resultTable[r, 32] + runningThinVol[2];
-                    resultTable[r, 37] = resultTable[r, 33] + runningThinVol[3];
+                    resultTable[r, (int)emGnyChars.MCWST] = resultTable[r, (int)emGnyChars.MWST] + runningThinVol[0];
+                    resultTable[r, (int)emGnyChars.MCPLP] = resultTable[r, (int)emGnyChars.MPLP] + runningThinVol[1];
+                    resultTable[r, (int)emGnyChars.MCSTD] = resultTable[r, (int)emGnyChars.MSTD] + runningThinVol[2];
+                    resultTable[r, (int)emGnyChars.MCLOG] = resultTable[r, (int)emGnyChars.MLOG] + runningThinVol[3];
 
                     rSetIdPrev2 = rSetIdPrev;
                     rSetIdPrev = rSetId;
@@ -560,11 +560,11 @@ namespace GnyAppBase
         {
             for (int r = 0; r < resultTable.GetLength(0); r++)
             {
-                if (resultTable[r, 1] > 0)
+                if (resultTable[r, (int)emGnyChars.SAGE] > 0)
                 {
-                    resultTable[r, 25] = resultTable[r, 22] / resultTable[r, 1];
-                    resultTable[r, 26] = resultTable[r, 23] / resultTable[r, 1];
-                    resultTable[r, 27] = resultTable[r, 24] / resultTable[r, 1];
+                    resultTable[r, (int)emGnyChars.TCMAI] = resultTable[r, (int)emGnyChars.TCV] / resultTable[r, (int)emGnyChars.SAGE];
+                    resultTable[r, (int)emGnyChars.MCMAI] = resultTable[r, (int)emGnyChars.MCV] / resultTable[r, (int)emGnyChars.SAGE];
+                    resultTable[r, (int)emGnyChars.BCMAI] = resultTable[r, (int)emGnyChars.BCV] / resultTable[r, (int)emGnyChars.SAGE];
                 }
             }
         }

@@ -830,9 +830,9 @@ namespace quaveRio
 
         private void IMPIN(ref double TF, ref double IX1, ref double IX2, ref double TD, ref double RDBH, ref double TDBH, ref double TDBH2, ref double ISD, ref double LCAP, ref double SIB)
         {
-            IX1 = IX1 / 3.28084;
-            IX2 = IX2 / 3.28084;
-            ISD = ISD / 3.28084;
+            IX1 = IX1 / gnyConversionFactors.m_ft;
+            IX2 = IX2 / gnyConversionFactors.m_ft;
+            ISD = ISD / gnyConversionFactors.m_ft;
             TF = TF * 2.471;
             TD = TD * 2.54;
             RDBH = RDBH * 2.54;
@@ -840,7 +840,7 @@ namespace quaveRio
             TDBH2 = TDBH2 * 2.54;
             if (LCAP == 0)
             {
-                SIB = SIB / 3.28084;
+                SIB = SIB / gnyConversionFactors.m_ft;
             }
         }
 

@@ -319,7 +319,7 @@ namespace quaveRio
                     }
                     else
                     {
-                        IX1 = Math.Pow((43560 / (TFin / 2.47)), 0.5) / 3.28084; //Equivalent of SQRT
+                        IX1 = Math.Pow((43560 / (TFin / 2.47)), 0.5) / gnyConversionFactors.m_ft; //Equivalent of SQRT
                     }
 
                     IX2 = IX1;
@@ -334,7 +334,7 @@ namespace quaveRio
                         }
                         else
                         {
-                            TFin = 43560 / (IX1 * 3.28084 * IX2 * 3.28084) * 2.47;
+                            TFin = 43560 / (IX1 * gnyConversionFactors.m_ft * IX2 * gnyConversionFactors.m_ft) * 2.47;
                         }
                     }
                     else
@@ -372,12 +372,12 @@ namespace quaveRio
             if (NAT == "Y")
             {
                 //Yfit Tbh call
-                SYTBH = fYTBH(mUnit == "N" ? SIB * 3.28084 : SIB);
-                PHT = fDH(mUnit == "N" ? SIB * 3.28084 : SIB, PAge - SYTBH);
+                SYTBH = fYTBH(mUnit == "N" ? SIB * gnyConversionFactors.m_ft : SIB);
+                PHT = fDH(mUnit == "N" ? SIB * gnyConversionFactors.m_ft : SIB, PAge - SYTBH);
                 while (PHT == 0)
                 {
                     PAge += 5;
-                    PHT = fDH(mUnit == "N" ? SIB * 3.28084 : SIB, PAge - SYTBH);
+                    PHT = fDH(mUnit == "N" ? SIB * gnyConversionFactors.m_ft : SIB, PAge - SYTBH);
                 }
                 PAH = fAH(PHT);
 
@@ -390,7 +390,7 @@ namespace quaveRio
                 }
                 if (mUnit == "N")
                 {
-                    IX1 = Math.Pow((43560 / TFin), 0.5) / 3.28084;
+                    IX1 = Math.Pow((43560 / TFin), 0.5) / gnyConversionFactors.m_ft;
                     TFin = TFin * 2.471;
                 }
                 IX2 = IX1;
@@ -949,10 +949,10 @@ namespace quaveRio
         //Subroutine METRIN
         private void METRIN(ref double SIB, ref double TF, ref double IX1, ref double IX2, ref double TD, ref double RDBH, ref double TDBH, ref double TDBH2, ref double ISD)
         {
-            SIB = SIB * 3.28084;
-            IX1 = IX1 * 3.28084;
-            IX2 = IX2 * 3.28084;
-            ISD = ISD * 3.28084;
+            SIB = SIB * gnyConversionFactors.m_ft;
+            IX1 = IX1 * gnyConversionFactors.m_ft;
+            IX2 = IX2 * gnyConversionFactors.m_ft;
+            ISD = ISD * gnyConversionFactors.m_ft;
             TF = TF / 2.471;
             TD = TD / 2.54;
             RDBH = RDBH / 2.54;
@@ -1120,15 +1120,15 @@ namespace quaveRio
         {
             if (modelVersion == "fAHt2022a")
             {
-                double mDM = DH / 3.28084; //Unit is m
+                double mDM = DH / gnyConversionFactors.m_ft; //Unit is m
                 double pVar_RP = SP1 == "RP" ? 1.0 : 0;
                 double[] modelParams = new double[] { -0.53391803, 0.94291819, 0.03660371, 0.03998594 };
 
-                return (modelParams[0] + (modelParams[1] * mDM) + (modelParams[2] * pVar_RP) + (modelParams[3] * mDM * pVar_RP)) * 3.28084;
+                return (modelParams[0] + (modelParams[1] * mDM) + (modelParams[2] * pVar_RP) + (modelParams[3] * mDM * pVar_RP)) * gnyConversionFactors.m_ft;
             }
             else if (modelVersion == "fAHt2020a")
             {
-                double mDM = DH / 3.28084; //Unit is m
+                double mDM = DH / gnyConversionFactors.m_ft; //Unit is m
                 double mA1 = -1;
 
                 if (SP1 == "RP")
@@ -1140,7 +1140,7 @@ namespace quaveRio
                     mA1 = -0.533918 + (0.9429182 * mDM);
                 }
 
-                return mA1 * 3.28084;
+                return mA1 * gnyConversionFactors.m_ft;
             }
             else
             {
@@ -1283,7 +1283,7 @@ namespace quaveRio
             {
                 double mYTD = TD * 2.54;
                 mDR = Math.Pow(10, 5.686293 - 1.893102 * Math.Log10(mYTD)); //Log10
-                mDR *= 0.404686; //Metric
+                mDR *= gnyConversionFactors.stemsPha_stemsPac; //Metric
             }
             else
             {
@@ -1323,13 +1323,13 @@ namespace quaveRio
             {
                 double mYTD = TD * 2.54;
                 mDR = Math.Pow(10, (5.56979 - 1.76055 * Math.Log10(mYTD)));
-                mDR *= 0.404686; //Metric
+                mDR *= gnyConversionFactors.stemsPha_stemsPac; //Metric
             }
             else if (modelVersion == "fTFt2019a")
             {
                 double mYTD = TD * 2.54;
                 mDR = Math.Pow(10, (5.569587 - 1.75679 * Math.Log10(mYTD)));
-                mDR *= 0.404686; //Metric
+                mDR *= gnyConversionFactors.stemsPha_stemsPac; //Metric
             }
             else
             {
