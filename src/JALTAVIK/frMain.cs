@@ -9,7 +9,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 using GnyAppBase;
 using quaveRio;
 using JALTAVIK.Properties;
@@ -38,14 +37,12 @@ namespace JALTAVIK
 
         //Charting Region
         private ContextMenu gnyContextMenu = new ContextMenu();
-        private DataPoint _prevPoint;
 
         private ToolTip gnyToolTip = new ToolTip();
 
         //form controls
         private ucResultView gnyResultsView;
 
-        private Dictionary<int, Form> gnyRunResultPulledFormCollection = new Dictionary<int, Form>();
         private bool gnyAutoRefreshOnInputChanged;
 
         //control flags

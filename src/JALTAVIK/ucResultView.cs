@@ -178,7 +178,7 @@ namespace JALTAVIK
 
             foreach (pcGnyInput i in libGnyInputs.baseInputs.Values){
                 if (i.Enabled == true && i.defaultValue != "none"){
-                    sInputLineNonDefaults.Append(@"\b " + i.name.ToString().Trim() + @" : \b0 ");
+                    sInputLineNonDefaults.Append(@"\b " + i.name.Trim() + @" : \b0 ");
                     sInputLineNonDefaults.Append(i.defaultValue);
                     sInputLineNonDefaults.Append(", ");
                 }

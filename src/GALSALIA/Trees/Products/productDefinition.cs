@@ -614,7 +614,4 @@ namespace GALSALIA.Trees.Products
             }
         }
     }
-
-    class _factory { }
-
 }
