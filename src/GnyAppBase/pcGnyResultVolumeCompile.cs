@@ -49,16 +49,16 @@ namespace GnyAppBase
             }
 
             int resultSetId = 0;
-            double diaIbCm = 0, diaMcmCm = 0, diaObCm = 0, heightM = 0, heightMcmM = 0, heightTopM = 0;
-            double diaObProdStuCm = 0;
-            double heightObProdStuM = 0;
-            double heightProdWstM = 0;
+            double diaTotCm = 0, diaMerCm = 0, diaBrdCm = 0, heightTotM = 0, heightMerM = 0, heightBrdM = 0;
+            double diaProdBrdCm = 0;
+            double heightProdBrdM = 0;
+            double heightProdTotM = 0;
             double volProdMwst = 0, volProdPulp = 0, volProdStud = 0, volProdLogs = 0;
-            double volTclMwst = 0, volMclMwst = 0, volBclMwst = 0;
-            double volTclPulp = 0, volBclPulp = 0;
-            double volTotal = 0;
-            bool ibTotProductsAddedSameSpp = false;
-            double heightProdMerchM = 0d, diaProdMerchCm = 0d, diaProdWstCm = 0d;
+            double stemsMer = 0, stemsMerClass = 0, stemsTotClass = 0;
+            double stemsBrd = 0, stemsBrdClass = 0;
+            double stemsTot = 0;
+            bool sameResultSet = false;
+            double heightProdMerM = 0d, diaProdMerCm = 0d, diaProdTotCm = 0d;
             bool localVolumeCalculatorActivated = false;
 
             double metricFactor = isMetric ? 1.0 : gnyConversionFactors.m3_ft3;//used to convert volumes only, heights and diameters assumed already converted or meet inout spec check
@@ -74,31 +74,31 @@ namespace GnyAppBase
                 if (resultTable[r, (int)emGnyChars.SAGE] > 0) // if this is a valid row id
                 {
                     if ((int)resultTable[r, (int)emGnyChars.SAGE] == resultSetId)
-                        ibTotProductsAddedSameSpp = true;
+                        sameResultSet = true;
                     else
                     {
-                        ibTotProductsAddedSameSpp = false;
+                        sameResultSet = false;
                         resultSetId = (int)resultTable[r, (int)emGnyChars.SAGE];
                     }
 
-                    if (!ibTotProductsAddedSameSpp)
+                    if (!sameResultSet)
                     {
-                        diaIbCm = resultTable[r, (int)emGnyChars.TD];
-                        diaMcmCm = resultTable[r, (int)emGnyChars.MD];
-                        diaObCm = resultTable[r, (int)emGnyChars.BD];
-                        heightM = resultTable[r, (int)emGnyChars.TH];
-                        heightMcmM = resultTable[r, (int)emGnyChars.MH];
-                        heightTopM = resultTable[r, (int)emGnyChars.BH];
+                        diaTotCm = resultTable[r, (int)emGnyChars.TD];
+                        diaMerCm = resultTable[r, (int)emGnyChars.MD];
+                        diaBrdCm = resultTable[r, (int)emGnyChars.BD];
+                        heightTotM = resultTable[r, (int)emGnyChars.TH];
+                        heightMerM = resultTable[r, (int)emGnyChars.MH];
+                        heightBrdM = resultTable[r, (int)emGnyChars.BH];
                     }
 
                     // these are always there regardless
-                    volTotal = resultTable[r, (int)emGnyChars.TF];
-                    volTclMwst = resultTable[r, (int)emGnyChars.MF];
-                    volTclPulp = resultTable[r, (int)emGnyChars.BF];
+                    stemsTot = resultTable[r, (int)emGnyChars.TF];
+                    stemsMer = resultTable[r, (int)emGnyChars.MF];
+                    stemsBrd = resultTable[r, (int)emGnyChars.BF];
 
                     if (addProducts)
                     {
-                        if (diaIbCm > 0)
+                        if (diaTotCm > 0)
                         {
                             // clear these
                             resultTable[r, (int)emGnyChars.MPLP] = 0;
@@ -111,86 +111,86 @@ namespace GnyAppBase
                             volProdMwst = 0;
 
                             // set base logs
-                            if (ibTotProductsAddedSameSpp)
+                            if (sameResultSet)
                             {
-                                volBclMwst = volTotal - volTclMwst;
-                                volMclMwst = volTclMwst - volTclPulp;
-                                volBclPulp = volTclPulp;
+                                stemsTotClass = stemsTot - stemsMer;
+                                stemsMerClass = stemsMer - stemsBrd;
+                                stemsBrdClass = stemsBrd;
                             }
                             else
                             {
-                                heightProdMerchM = 0;
-                                diaProdMerchCm = 0;
-                                diaProdWstCm = 0;
-                                diaObProdStuCm = 0;
-                                heightObProdStuM = 0;
-                                heightProdWstM = 0;
-                                volBclMwst = volTotal - volTclMwst;
-                                volMclMwst = volTclMwst - volTclPulp;
-                                volBclPulp = volTclPulp;
+                                heightProdMerM = 0;
+                                diaProdMerCm = 0;
+                                diaProdTotCm = 0;
+                                diaProdBrdCm = 0;
+                                heightProdBrdM = 0;
+                                heightProdTotM = 0;
+                                stemsTotClass = stemsTot - stemsMer;
+                                stemsMerClass = stemsMer - stemsBrd;
+                                stemsBrdClass = stemsBrd;
                                 // compute and adjust according to barkfactors
-                                if (diaObCm == 0 && diaMcmCm == 0)
+                                if (diaBrdCm == 0 && diaMerCm == 0)
                                 {
-                                    diaProdMerchCm = 0;
-                                    heightProdMerchM = 0;
-                                    diaProdWstCm = diaIbCm;
-                                    heightObProdStuM = 0;
-                                    diaObProdStuCm = 0;
-                                    heightProdWstM = heightM;
+                                    diaProdMerCm = 0;
+                                    heightProdMerM = 0;
+                                    diaProdTotCm = diaTotCm;
+                                    heightProdBrdM = 0;
+                                    diaProdBrdCm = 0;
+                                    heightProdTotM = heightTotM;
                                 }
                                 else
                                 {
-                                    if (diaObCm > 0)
+                                    if (diaBrdCm > 0)
                                     {
-                                        diaObProdStuCm = diaObCm;
-                                        heightObProdStuM = heightTopM;
+                                        diaProdBrdCm = diaBrdCm;
+                                        heightProdBrdM = heightBrdM;
 
                                         double bbaToMbaRatio = resultTable[r, (int)emGnyChars.BBA] / resultTable[r, (int)emGnyChars.MBA];
                                         if (bbaToMbaRatio > 0.95)
                                         {
-                                            diaProdMerchCm = 14.1 * bbaToMbaRatio;
-                                            heightProdMerchM = heightObProdStuM * bbaToMbaRatio;
+                                            diaProdMerCm = 14.1 * bbaToMbaRatio;
+                                            heightProdMerM = heightProdBrdM * bbaToMbaRatio;
                                         }
                                         else
                                         {
                                             // test the ration here as well
-                                            diaProdMerchCm = (diaMcmCm - diaObCm * bbaToMbaRatio) / (1 - bbaToMbaRatio);
-                                            if (diaProdMerchCm > 14.1 || diaProdMerchCm < 9.1)
-                                                diaProdMerchCm = 9.1 + 5 * bbaToMbaRatio;
-                                            heightProdMerchM = (heightMcmM - heightObProdStuM * bbaToMbaRatio) /
+                                            diaProdMerCm = (diaMerCm - diaBrdCm * bbaToMbaRatio) / (1 - bbaToMbaRatio);
+                                            if (diaProdMerCm > 14.1 || diaProdMerCm < 9.1)
+                                                diaProdMerCm = 9.1 + 5 * bbaToMbaRatio;
+                                            heightProdMerM = (heightMerM - heightProdBrdM * bbaToMbaRatio) /
                                                 (1 - bbaToMbaRatio);
-                                            if (heightProdMerchM < 4.5)
-                                                heightProdMerchM = 4.5;
-                                            if (heightProdMerchM > heightObProdStuM)
-                                                heightProdMerchM = heightObProdStuM;
+                                            if (heightProdMerM < 4.5)
+                                                heightProdMerM = 4.5;
+                                            if (heightProdMerM > heightProdBrdM)
+                                                heightProdMerM = heightProdBrdM;
                                         }
                                     }
                                     else
                                     {
-                                        diaObProdStuCm = 0;
-                                        heightObProdStuM = 0;
-                                        diaProdMerchCm = diaMcmCm;
-                                        heightProdMerchM = heightMcmM;
+                                        diaProdBrdCm = 0;
+                                        heightProdBrdM = 0;
+                                        diaProdMerCm = diaMerCm;
+                                        heightProdMerM = heightMerM;
                                     }
 
                                     double mbaToTbaRatio = resultTable[r, (int)emGnyChars.MBA] / resultTable[r, (int)emGnyChars.TBA];
                                     if (mbaToTbaRatio > 0.95)
                                     {
-                                        diaProdWstCm = 9.1 * mbaToTbaRatio;
-                                        heightProdWstM = heightProdMerchM * mbaToTbaRatio;
+                                        diaProdTotCm = 9.1 * mbaToTbaRatio;
+                                        heightProdTotM = heightProdMerM * mbaToTbaRatio;
                                     }
                                     else
                                     {
-                                        diaProdWstCm = (diaIbCm - diaMcmCm * mbaToTbaRatio) / (1 - mbaToTbaRatio);
-                                        if (diaProdWstCm > 9.1 || diaProdWstCm < 4.0)
-                                            diaProdWstCm = 4 + 5.1 * mbaToTbaRatio;
-                                        if (diaProdWstCm < 4)
-                                            diaProdWstCm = 4;
-                                        heightProdWstM = (heightM - heightMcmM * mbaToTbaRatio) / (1 - mbaToTbaRatio);
-                                        if (heightProdWstM < 2.5)
-                                            heightProdWstM = 2.5;
-                                        if (heightProdWstM > heightProdMerchM)
-                                            heightProdWstM = heightProdMerchM;
+                                        diaProdTotCm = (diaTotCm - diaMerCm * mbaToTbaRatio) / (1 - mbaToTbaRatio);
+                                        if (diaProdTotCm > 9.1 || diaProdTotCm < 4.0)
+                                            diaProdTotCm = 4 + 5.1 * mbaToTbaRatio;
+                                        if (diaProdTotCm < 4)
+                                            diaProdTotCm = 4;
+                                        heightProdTotM = (heightTotM - heightMerM * mbaToTbaRatio) / (1 - mbaToTbaRatio);
+                                        if (heightProdTotM < 2.5)
+                                            heightProdTotM = 2.5;
+                                        if (heightProdTotM > heightProdMerM)
+                                            heightProdTotM = heightProdMerM;
                                     }
                                 }
                             }
@@ -200,36 +200,36 @@ namespace GnyAppBase
                     // total logs
                     if (resultTable[r, (int)emGnyChars.TD] > 0)
                     {
-                        if (ibTotProductsAddedSameSpp)
+                        if (sameResultSet)
                         {
                             resultTable[r, (int)emGnyChars.TV] = (resultTable[r - 1, (int)emGnyChars.TV] / resultTable[r - 1, (int)emGnyChars.TF]) * resultTable[r, (int)emGnyChars.TF];
                             if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
                             {
-                                volProdMwst += productCollection.total.mwst * volBclMwst;
-                                volProdPulp += productCollection.total.pulp * volBclMwst;
-                                volProdStud += productCollection.total.stud * volBclMwst;
-                                volProdLogs += productCollection.total.logs * volBclMwst;
+                                volProdMwst += productCollection.total.mwst * stemsTotClass;
+                                volProdPulp += productCollection.total.pulp * stemsTotClass;
+                                volProdStud += productCollection.total.stud * stemsTotClass;
+                                volProdLogs += productCollection.total.logs * stemsTotClass;
                             }
                         }
                         else
                         {
-                            double ib = isMetric ? diaIbCm : diaIbCm / gnyConversionFactors.cm_in;
-                            double tib = isMetric ? heightM : heightM / gnyConversionFactors.m_ft;
-                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
+                            double dbh = isMetric ? diaTotCm : diaTotCm / gnyConversionFactors.cm_in;
+                            double ht = isMetric ? heightTotM : heightTotM / gnyConversionFactors.m_ft;
+                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, dbh, ht, volumeCalculator);
                             if (tree.CompileSectionsTotal)
                             {
                                 double honerVol = tree.TotVol_ib;
-                                if (ib < volumeCalculator.minimumTreeDbhCm || tib < volumeCalculator.minimumTreeHeightM)
+                                if (dbh < volumeCalculator.minimumTreeDbhCm || ht < volumeCalculator.minimumTreeHeightM)
                                 {
                                     // these rows failed and not consistent with the setts-spp group, so calc Honer
-                                    honerVol = HonerVolEq.CalculateHonerVolume(ib, tib, tree.Spp.honerSppCode);
+                                    honerVol = HonerVolEq.CalculateHonerVolume(dbh, ht, tree.Spp.honerSppCode);
                                     localVolumeCalculatorActivated = true;
                                 }
                                 else if (localVolumeCalculatorActivated)
                                 {
                                     double scaleFactor =
                                         honerVol /
-                                        HonerVolEq.CalculateHonerVolume(ib, tib,
+                                        HonerVolEq.CalculateHonerVolume(dbh, ht,
                                             tree.Spp.honerSppCode);
                                     for (int i = r - 1; i > rStart; i--)
                                     {
@@ -243,7 +243,7 @@ namespace GnyAppBase
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations && SAEMethod)
                                 {
-                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdWstCm, heightProdWstM,
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdTotCm, heightProdTotM,
                                         volumeCalculator);
                                     if (tree.CompileSectionsMerch)
                                     {
@@ -256,10 +256,10 @@ namespace GnyAppBase
                                             productCollection.total.stud = tree.Products.totalMerchVolIbStd * metricFactor;
                                             productCollection.total.logs = tree.Products.totalMerchVolIbLog * metricFactor;
 
-                                            volProdMwst += productCollection.total.mwst * volBclMwst;
-                                            volProdPulp += productCollection.total.pulp * volBclMwst;
-                                            volProdStud += productCollection.total.stud * volBclMwst;
-                                            volProdLogs += productCollection.total.logs * volBclMwst;
+                                            volProdMwst += productCollection.total.mwst * stemsTotClass;
+                                            volProdPulp += productCollection.total.pulp * stemsTotClass;
+                                            volProdStud += productCollection.total.stud * stemsTotClass;
+                                            volProdLogs += productCollection.total.logs * stemsTotClass;
                                         }
                                     }
                                 }
@@ -270,22 +270,22 @@ namespace GnyAppBase
                     // total merch
                     if (resultTable[r, (int)emGnyChars.MD] > 0)
                     {
-                        if (ibTotProductsAddedSameSpp)
+                        if (sameResultSet)
                         {
                             resultTable[r, (int)emGnyChars.MV] = (resultTable[r - 1, (int)emGnyChars.MV] / resultTable[r - 1, (int)emGnyChars.MF]) * resultTable[r, (int)emGnyChars.MF];
                             if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                             {
-                                volProdMwst += productCollection.merch.mwst * volMclMwst;
-                                volProdPulp += productCollection.merch.pulp * volMclMwst;
-                                volProdStud += productCollection.merch.stud * volMclMwst;
-                                volProdLogs += productCollection.merch.logs * volMclMwst;
+                                volProdMwst += productCollection.merch.mwst * stemsMerClass;
+                                volProdPulp += productCollection.merch.pulp * stemsMerClass;
+                                volProdStud += productCollection.merch.stud * stemsMerClass;
+                                volProdLogs += productCollection.merch.logs * stemsMerClass;
                             }
                         }
                         else
                         {
-                            double ib = isMetric ? diaMcmCm : diaMcmCm / gnyConversionFactors.cm_in;
-                            double tib = isMetric ? heightMcmM : heightMcmM / gnyConversionFactors.m_ft;
-                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
+                            double dbh = isMetric ? diaMerCm : diaMerCm / gnyConversionFactors.cm_in;
+                            double ht = isMetric ? heightMerM : heightMerM / gnyConversionFactors.m_ft;
+                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, dbh, ht, volumeCalculator);
                             if (tree.CompileSectionsMerch)
                             {
                                 resultTable[r, (int)emGnyChars.MV] = tree.MerVol_ib * metricFactor * resultTable[r, (int)emGnyChars.MF];
@@ -294,7 +294,7 @@ namespace GnyAppBase
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                                 {
-                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdMerchCm, heightProdMerchM,
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdMerCm, heightProdMerM,
                                         volumeCalculator);
                                     if (tree.CompileSectionsMerch)
                                     {
@@ -307,10 +307,10 @@ namespace GnyAppBase
                                             productCollection.merch.stud = tree.Products.totalMerchVolIbStd * metricFactor;
                                             productCollection.merch.logs = tree.Products.totalMerchVolIbLog * metricFactor;
 
-                                            volProdMwst += productCollection.merch.mwst * volMclMwst;
-                                            volProdPulp += productCollection.merch.pulp * volMclMwst;
-                                            volProdStud += productCollection.merch.stud * volMclMwst;
-                                            volProdLogs += productCollection.merch.logs * volMclMwst;
+                                            volProdMwst += productCollection.merch.mwst * stemsMerClass;
+                                            volProdPulp += productCollection.merch.pulp * stemsMerClass;
+                                            volProdStud += productCollection.merch.stud * stemsMerClass;
+                                            volProdLogs += productCollection.merch.logs * stemsMerClass;
                                         }
                                     }
                                 }
@@ -321,22 +321,22 @@ namespace GnyAppBase
                     // total cut
                     if (resultTable[r, (int)emGnyChars.BD] > 0)
                     {
-                        if (ibTotProductsAddedSameSpp)
+                        if (sameResultSet)
                         {
                             resultTable[r, (int)emGnyChars.BV] = (resultTable[r - 1, (int)emGnyChars.BV] / resultTable[r - 1, (int)emGnyChars.BF]) * resultTable[r, (int)emGnyChars.BF];
                             if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                             {
-                                volProdMwst += productCollection.board.mwst * volBclPulp;
-                                volProdPulp += productCollection.board.pulp * volBclPulp;
-                                volProdStud += productCollection.board.stud * volBclPulp;
-                                volProdLogs += productCollection.board.logs * volBclPulp;
+                                volProdMwst += productCollection.board.mwst * stemsBrdClass;
+                                volProdPulp += productCollection.board.pulp * stemsBrdClass;
+                                volProdStud += productCollection.board.stud * stemsBrdClass;
+                                volProdLogs += productCollection.board.logs * stemsBrdClass;
                             }
                         }
                         else
                         {
-                            double ib = isMetric ? diaObCm : diaObCm / gnyConversionFactors.cm_in;
-                            double tib = isMetric ? heightTopM : heightTopM / gnyConversionFactors.m_ft;
-                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, ib, tib, volumeCalculator);
+                            double dbh = isMetric ? diaBrdCm : diaBrdCm / gnyConversionFactors.cm_in;
+                            double ht = isMetric ? heightBrdM : heightBrdM / gnyConversionFactors.m_ft;
+                            GALSALIA.Trees.Tree tree = new GALSALIA.Trees.Tree(PrdYldSppCode, dbh, ht, volumeCalculator);
                             tree.MerchCriteria.minTopDiaIbCm = 10.16; // use 4 inch topdia for totcuft
                             if (tree.CompileSectionsMerch)
                             {
@@ -344,7 +344,7 @@ namespace GnyAppBase
 
                                 if (addProducts && !addProductsWithRpspPltProductRatioEquations)
                                 {
-                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaObProdStuCm, heightObProdStuM,
+                                    tree = new GALSALIA.Trees.Tree(PrdYldSppCode, diaProdBrdCm, heightProdBrdM,
                                         volumeCalculator);
                                     if (tree.CompileSectionsMerch)
                                     {
@@ -357,10 +357,10 @@ namespace GnyAppBase
                                             productCollection.board.stud = tree.Products.totalMerchVolIbStd * metricFactor;
                                             productCollection.board.logs = tree.Products.totalMerchVolIbLog * metricFactor;
 
-                                            volProdMwst += productCollection.board.mwst * volBclPulp;
-                                            volProdPulp += productCollection.board.pulp * volBclPulp;
-                                            volProdStud += productCollection.board.stud * volBclPulp;
-                                            volProdLogs += productCollection.board.logs * volBclPulp;
+                                            volProdMwst += productCollection.board.mwst * stemsBrdClass;
+                                            volProdPulp += productCollection.board.pulp * stemsBrdClass;
+                                            volProdStud += productCollection.board.stud * stemsBrdClass;
+                                            volProdLogs += productCollection.board.logs * stemsBrdClass;
                                         }
                                     }
                                 }
@@ -376,7 +376,7 @@ namespace GnyAppBase
                         double scalFactor = 1;
 
                         // apply saved scaling factor
-                        if (ibTotProductsAddedSameSpp)
+                        if (sameResultSet)
                         {
                             if (pVolTotal > 0 && diVolTotal > 0)
                                 productsTable[resultSetId].scaleFactorPostCt = diVolTotal / pVolTotal;
@@ -406,7 +406,7 @@ namespace GnyAppBase
                             double fYlogsWood = 0.0;
 
                             double xValue =
-                                diaIbCm *
+                                diaTotCm *
                                 (isMetric
                                     ? 1.0
                                     : gnyConversionFactors.in_cm); // force diaIb into cm for Pct product equations
