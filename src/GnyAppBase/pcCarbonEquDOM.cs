@@ -53,43 +53,43 @@ namespace GnyAppBase
             lvCur = iCbmLvBM;
             dmPrv = dmCur.Clone();
 
-            double v1 = lvCur.MerchStemBark * 0.0067 + dmPrv.SnagStem;
-            dmCur.SnagStem = v1 * (1d - decayRate[emGnyChars.CDSNS]);
+            double snagStemIn = lvCur.MerchStemBark * 0.0067 + dmPrv.SnagStem;
+            dmCur.SnagStem = snagStemIn * (1d - decayRate[emGnyChars.CDSNS]);
 
             double snagStemLoss = dmCur.SnagStem * -0.032;
             dmCur.SnagStem += snagStemLoss;
 
-            double v2 = (lvCur.Other * 0.04 * 0.25) + dmPrv.SnagBranch;
-            dmCur.SnagBranch = v2 * (1d - decayRate[emGnyChars.CDSNB]);
+            double snagBranchIn = (lvCur.Other * 0.04 * 0.25) + dmPrv.SnagBranch;
+            dmCur.SnagBranch = snagBranchIn * (1d - decayRate[emGnyChars.CDSNB]);
 
             double snagBranchLoss = dmCur.SnagBranch * -0.1;
             dmCur.SnagBranch += snagBranchLoss;
 
-            double v3 = (lvCur.Foliage * (Spp.SppGrp == "SW" ? 0.15 : 0.95)) + (lvCur.FineRoot * 0.641 * 0.5) + dmPrv.VFastAG;
-            dmCur.VFastAG = v3 * (1d - decayRate[emGnyChars.CDVFA]);
+            double vFastAgIn = (lvCur.Foliage * (Spp.SppGrp == "SW" ? 0.15 : 0.95)) + (lvCur.FineRoot * 0.641 * 0.5) + dmPrv.VFastAG;
+            dmCur.VFastAG = vFastAgIn * (1d - decayRate[emGnyChars.CDVFA]);
 
-            double v4 = (lvCur.FineRoot * 0.641 * 0.5) + dmPrv.VFastBG;
-            dmCur.VFastBG = v4 * (1d - decayRate[emGnyChars.CDVFB]);
+            double vFastBgIn = (lvCur.FineRoot * 0.641 * 0.5) + dmPrv.VFastBG;
+            dmCur.VFastBG = vFastBgIn * (1d - decayRate[emGnyChars.CDVFB]);
 
-            double v5 = (lvCur.Other * 0.04 * 0.75) + (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastAG;
-            dmCur.FastAG = v5 * (1d - decayRate[emGnyChars.CDFA]) - snagBranchLoss;
+            double fastAgIn = (lvCur.Other * 0.04 * 0.75) + (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastAG;
+            dmCur.FastAG = fastAgIn * (1d - decayRate[emGnyChars.CDFA]) - snagBranchLoss;
 
-            double v6 = (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastBG;
-            dmCur.FastBG = v6 * (1d - decayRate[emGnyChars.CDFB]);
+            double fastBgIn = (lvCur.CoarseRoot * 0.02 * 0.5) + dmPrv.FastBG;
+            dmCur.FastBG = fastBgIn * (1d - decayRate[emGnyChars.CDFB]);
 
             dmCur.Medium = dmPrv.Medium * (1d - decayRate[emGnyChars.CDMED]) - snagStemLoss;
             dmCur.SlowAG = dmPrv.Medium * decayRate[emGnyChars.CDMED] * 0.17
-                                + v5 * decayRate[emGnyChars.CDFA] * 0.17
-                                + v3 * decayRate[emGnyChars.CDVFA] * 0.185
-                                + v1 * decayRate[emGnyChars.CDSNS] * 0.17
-                                + v2 * decayRate[emGnyChars.CDSNB] * 0.17
+                                + fastAgIn * decayRate[emGnyChars.CDFA] * 0.17
+                                + vFastAgIn * decayRate[emGnyChars.CDVFA] * 0.185
+                                + snagStemIn * decayRate[emGnyChars.CDSNS] * 0.17
+                                + snagBranchIn * decayRate[emGnyChars.CDSNB] * 0.17
                                 + dmPrv.SlowAG * (1d - decayRate[emGnyChars.CDSA]);
 
             var snagDecayLossSlowAG = dmCur.SlowAG * -0.006;
             dmCur.SlowAG += snagDecayLossSlowAG;
 
-            dmCur.SlowBG = v6 * decayRate[emGnyChars.CDFB] * 0.17
-                                + v4 * decayRate[emGnyChars.CDVFB] * 0.17
+            dmCur.SlowBG = fastBgIn * decayRate[emGnyChars.CDFB] * 0.17
+                                + vFastBgIn * decayRate[emGnyChars.CDVFB] * 0.17
                                 - snagDecayLossSlowAG
                                 + dmPrv.SlowBG * (1d - decayRate[emGnyChars.CDSB]);
         }

@@ -47,11 +47,11 @@ namespace GnyAppBase
             bool thinEvent = false;
             double dbh = 0d;
             double ht = 0d;
-            double tpa = 0d;
+            double tph = 0d;
 
             double dbh_ly = 0d;
             double ht_ly = 0d;
-            double tpa_ly = 0d;
+            double tph_ly = 0d;
 
             int age = 0;
             int age_ly = 0;
@@ -96,10 +96,10 @@ namespace GnyAppBase
                         ht_ly = gr.ResultTable[yr, emGnyTable.HTtotLY.ToInt()]
                             / (gr.isMetric ? 1d : gnyConversionFactors.m_ft);
 
-                        tpa = gr.ResultTable[yr, emGnyTable.Density.ToInt()]
+                        tph = gr.ResultTable[yr, emGnyTable.Density.ToInt()]
                             / (gr.isMetric ? 1d : gnyConversionFactors.ha_ac);
 
-                        tpa_ly = gr.ResultTable[yr, emGnyTable.DensityLY.ToInt()]
+                        tph_ly = gr.ResultTable[yr, emGnyTable.DensityLY.ToInt()]
                             / (gr.isMetric ? 1d : gnyConversionFactors.ha_ac);
 
                         // accumilate DOM 
@@ -107,8 +107,8 @@ namespace GnyAppBase
                         {
                             if (dbh > 0)
                             {
-                                lTot.ReInitalize(dbh, ht, tpa);
-                                lMer.ReInitalize(dbh_ly, ht_ly, tpa_ly);
+                                lTot.ReInitalize(dbh, ht, tph);
+                                lMer.ReInitalize(dbh_ly, ht_ly, tph_ly);
                             }
 
                             dMm.IncDomPools(lTot.GetCbmPools(), perLen_yrs);

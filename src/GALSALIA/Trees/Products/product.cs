@@ -69,7 +69,7 @@ namespace GALSALIA.Trees.Products
         /// <summary>
         /// Caption of the product, e.g. "RS SwLogs" with its top and butt diameter limits.
         /// </summary>
-        public string NameStr2(emUnitSystems sys, treeSpecies spp, bool withCriteria)
+        public string NameStr(emUnitSystems sys, treeSpecies spp, bool withCriteria)
         {
             string output = (spp == null ? "" : spp.code + " ") + Name.ToString();
             if (withCriteria)

@@ -267,7 +267,7 @@ public class productSet : List<product> {
         dt.Columns.Add(ColNam_logLength, typeof(string));
 
         foreach (var product in this) {
-            var colNam = product.NameStr2(sys, this.treeSpp, true);
+            var colNam = product.NameStr(sys, this.treeSpp, true);
             dt.Columns.Add(colNam, typeof(double));
             dt.Columns[colNam].DefaultValue = 0;
         }
@@ -299,7 +299,7 @@ public class productSet : List<product> {
             nextRow[0] = (logLength * uConv).ToString("#.00");
             foreach (var product in this) {
                 if (product.result != null) {
-                    var resNam = product.NameStr2(sys, this.treeSpp, true);
+                    var resNam = product.NameStr(sys, this.treeSpp, true);
                     foreach (var res in product.result) {
                         if (res.targetLoglength - product.LengthDef.trimLength == logLength) {
                             if (iStat == "vol_ib") {
