@@ -161,9 +161,9 @@ namespace quaveRio
         public static short getStumpAgeFronAvHtNat_hgny(double ahM, double siM, double sageLimit = 111)
         {
             HGnyModel m = new HGnyModel();
-            double iBHAge = fBHAge_hgny(m.fxAH_ReverseSolve(ahM), siM) + m.fYTBH(siM);
-            if (iBHAge > sageLimit) { iBHAge = sageLimit; }
-            return (short)Math.Round(iBHAge, 0);
+            double sageN = fBHAge_hgny(m.fxAH_ReverseSolve(ahM), siM) + m.fYTBH(siM);
+            if (sageN > sageLimit) { sageN = sageLimit; }
+            return (short)Math.Round(sageN, 0);
         }
         /// <summary>
         /// Gets avHt given avht ant at a given stump age in yrs using the Sct 1 native Operational Curves

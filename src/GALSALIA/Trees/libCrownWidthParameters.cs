@@ -58,7 +58,7 @@ namespace GALSALIA.Trees
 
         static libCrownWidthParameters()
         {
-            Dictionary<string, crownWidthParameters> dict = new Dictionary<string, crownWidthParameters> {
+            _dict = new Dictionary<string, crownWidthParameters> {
                 { "BE", new crownWidthParameters {
                         spp="BE"
                         ,subst_spp=null
@@ -233,7 +233,6 @@ namespace GALSALIA.Trees
                     }
                 },
             };
-            _dict = dict;
         }//ctor
     }//end lib class
 
