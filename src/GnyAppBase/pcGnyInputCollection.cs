@@ -250,8 +250,8 @@ namespace GnyAppBase
             //-- operatational reference set
             pcGnyInput lc = Items[emGnyInputs.LandCap];
             pcGnyInput si = Items[emGnyInputs.SiteIndex];
-            pcGnyInput spcX = null, spcY = null;
-            double spaX, spaY;
+            pcGnyInput spacingXInput = null, spacingYInput = null;
+            double spacingX, spacingY;
 
             //-------- Calculate LC value from SI, or vice versa 
             if (!lc.pnInput.Enabled && si.pnInput.Enabled)
@@ -282,12 +282,12 @@ namespace GnyAppBase
 
             //-------- Target stems/ac or TPH
             pcGnyInput tgtstk = Items[emGnyInputs.TargetStems];
-            spcX = Items[emGnyInputs.SpacingX];
-            spcY = Items[emGnyInputs.SpacingY];
-            if (double.TryParse(spcX.ValueCurrent, out spaX) && double.TryParse(spcY.ValueCurrent, out spaY))
+            spacingXInput = Items[emGnyInputs.SpacingX];
+            spacingYInput = Items[emGnyInputs.SpacingY];
+            if (double.TryParse(spacingXInput.ValueCurrent, out spacingX) && double.TryParse(spacingYInput.ValueCurrent, out spacingY))
             {
                 double sideLength = isMetric ? 100 : 208.7103; // 100m or side of one acre in ft
-                tgtstk.valCtrl.Text = (sideLength / spaX * (sideLength / spaY)).ToString(tgtstk.numFormat);
+                tgtstk.valCtrl.Text = (sideLength / spacingX * (sideLength / spacingY)).ToString(tgtstk.numFormat);
             }
             else { tgtstk.valCtrl.Text = "none"; }
 

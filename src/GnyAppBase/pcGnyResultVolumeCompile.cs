@@ -409,7 +409,7 @@ namespace GnyAppBase
                                 diaTotCm *
                                 (isMetric
                                     ? 1.0
-                                    : gnyConversionFactors.in_cm); // force diaIb into cm for Pct product equations
+                                    : gnyConversionFactors.in_cm); // force diaTot into cm for Pct product equations
 
                             // just skip veery small rows
                             if (xValue >= 10)
