@@ -437,7 +437,7 @@ namespace GnyAppBase
                             treatmentPeriodLength = 15;
                     }
                     if (_allInputs.Items[emGnyInputs.RotationAge].getValAsInt < (this.getValAsInt + treatmentPeriodLength))
-                        _allInputs.Items[emGnyInputs.RotationAge].ValueCurrent = (_allInputs.Items[emGnyInputs.RotationAge].getValAsInt + treatmentPeriodLength).ToString();
+                        _allInputs.Items[emGnyInputs.RotationAge].ValueCurrent = (this.getValAsInt + treatmentPeriodLength).ToString();
                 }
                 this.updateVolCalcMethod();
             }
@@ -473,7 +473,7 @@ namespace GnyAppBase
                             treatmentPeriodLength = 15;
                     }
                     if (_allInputs.Items[emGnyInputs.RotationAge].getValAsInt < (this.getValAsInt + treatmentPeriodLength))
-                        _allInputs.Items[emGnyInputs.RotationAge].ValueCurrent = (_allInputs.Items[emGnyInputs.RotationAge].getValAsInt + treatmentPeriodLength).ToString();
+                        _allInputs.Items[emGnyInputs.RotationAge].ValueCurrent = (this.getValAsInt + treatmentPeriodLength).ToString();
                 }
             }
             if (name == "BARem1" && this._valCtrl.Text == "none" && _allInputs.Items[emGnyInputs.Natural].valCtrl.Text == "Y")

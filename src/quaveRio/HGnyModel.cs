@@ -570,7 +570,7 @@ namespace quaveRio
                     }
                 }
 
-                if (cut_tot_ft > 0)
+                if (cut_tot_ft > 0 && li_row < loi)
                 {
                     //'FILL IN POINT IN TIME BEFORE AND AFTER CTHIN AND ALL CT'S
                     li_row += 1;

@@ -707,7 +707,7 @@ namespace quaveRio
                     }
                 }
 
-                if (NPT1 > 0)
+                if (NPT1 > 0 && KI < dim1_len)
                 {
                     KI += 1;
                     for (I = 0; I <= 53; I++)

@@ -11,7 +11,7 @@ namespace quaveRio
     {
         public static double cm_in = 1 / 2.54;
         public static double m_ft = 3.28084;
-        public static double m2_ft2 = 10.7369;
+        public static double m2_ft2 = 10.7639;
         public static double ha_ac = 0.404686;
         public static double stemsPha_stemsPac = 0.404686;
         public static double m3Pha_ft3Pac = 14.2913;
