@@ -81,7 +81,7 @@ namespace GnyAppBase
         {
             List<string> lret = new List<string>();
 
-            if ((unitType != emUnitType.Unknown) && (this.unitsMet.eName != emGnyUnits.Null))
+            if (this.unitsMet.eName != emGnyUnits.Null)
             {
                 if ((unitType == emUnitType.Unknown) && (this.unitsImp != this.unitsMet))
                 {

@@ -231,7 +231,7 @@ namespace GnyAppBase
                                         honerVol /
                                         HonerVolEq.CalculateHonerVolume(dbh, ht,
                                             tree.Spp.honerSppCode);
-                                    for (int i = r - 1; i > rStart; i--)
+                                    for (int i = r - 1; i >= rStart; i--)
                                     {
                                         resultTable[i, (int)emGnyChars.TV] *= scaleFactor;
                                     }

@@ -69,7 +69,7 @@ namespace GALSALIA.Trees
                                                                 + (usingCombinedFIADataParameters ? "FIA" : "Base") + (barkFlag == emBarkCode.ib ? " Inside" : " Outside") + " Bark Parameter"
                                                                 + "; " + (HasPltModifier ? "With" : "No") + " Plantation Modifier"
                                                                 + (!HasParaSubstitute ? "" : "; Using Substitute Species " + paraSubstitute)
-                                                                + (HasBarkFunction ? "; Has Bark Function: b0*D^b1: b0=" + barkParams.b0.ToString("0.000") + ", b1=" + barkParams.b1.ToString("0.000") : "; Has Bark Factor (" + barkParams.pct.ToString("0") + "%)")
+                                                                + (HasBarkFunction ? "; Has Bark Function: b0*D^b1: b0=" + barkParams.b0.ToString("0.000") + ", b1=" + barkParams.b1.ToString("0.000") : "; Has Bark Factor (" + (barkParams == null ? 0 : barkParams.pct).ToString("0") + "%)")
                                                                 + "; Taper Parameters: " + TaperParameterString;
         } }
 

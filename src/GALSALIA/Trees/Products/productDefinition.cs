@@ -157,7 +157,7 @@ namespace GALSALIA.Trees.Products
         {
             get
             {
-                if(_lengthOptions != null)
+                if(_lengthOptions != null && _lengthOptions.Count > 0)
                 {
                     return _lengthOptions.Max();
                 }
@@ -171,7 +171,7 @@ namespace GALSALIA.Trees.Products
         {
             get
             {
-                if (_lengthOptions != null)
+                if (_lengthOptions != null && _lengthOptions.Count > 0)
                 {
                     return _lengthOptions.Min();
                 }
@@ -186,7 +186,7 @@ namespace GALSALIA.Trees.Products
         {
             get
             {
-                if (_lengthOptions != null)
+                if (_lengthOptions != null && _lengthOptions.Count > 0)
                 {
                     return lengthOptions(true).Max();
                 }
@@ -200,7 +200,7 @@ namespace GALSALIA.Trees.Products
         {
             get
             {
-                if (_lengthOptions != null)
+                if (_lengthOptions != null && _lengthOptions.Count > 0)
                 {
                     return lengthOptions(true).Min();
                 }
@@ -273,7 +273,7 @@ namespace GALSALIA.Trees.Products
                 intervalValue = intervalValue + trimLength;
             }
 
-            if (intervalValue >= 0)
+            if (intervalValue > 0)
             {
                 logLengths = new List<double>();
                 for (int i = 0; i < Math.Floor(iTargetTotalLength_Meters / intervalValue)+1; i++)
