@@ -47,6 +47,7 @@ namespace GnyAppBase
 
             DialogResult dialogResult = form.ShowDialog();
             value = textBox.Text;
+            form.Dispose();
             return dialogResult;
         }
     }

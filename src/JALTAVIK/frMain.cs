@@ -396,10 +396,11 @@ namespace JALTAVIK
             {
                 Enabled = false;
                 Opacity = .75;
-                new frAbout
+                using (frAbout about = new frAbout
                 {
                     StartPosition = FormStartPosition.CenterParent
-                }.ShowDialog(this);
+                })
+                    about.ShowDialog(this);
                 Opacity = 1.0;
                 Enabled = true;
             };

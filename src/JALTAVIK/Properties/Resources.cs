@@ -9,7 +9,7 @@ namespace JALTAVIK.Properties
     {
         private static Bitmap blank { get { return new Bitmap(16, 16); } }
 
-        internal static Icon icon2 { get { return Icon.FromHandle(blank.GetHicon()); } }
+        internal static readonly Icon icon2 = Icon.FromHandle(blank.GetHicon());
         internal static Bitmap imageArrow { get { return blank; } }
         internal static Bitmap itemEdit { get { return blank; } }
         internal static Bitmap frmAdd { get { return blank; } }
